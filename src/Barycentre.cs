@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Barycentre : MonoBehaviour
+{
+	public Vector3 dec;
+
+	public List<GameObject> gameobjects = new List<GameObject>();
+
+	private void Update()
+	{
+		Vector3 a = Vector3.zero;
+		foreach (GameObject current in this.gameobjects)
+		{
+			a += current.transform.position;
+		}
+		// An empty list divides by zero and gives a NaN position.
+		base.transform.position = a / (float)this.gameobjects.Count;
+		// The offset is added after the world position is set, so it shifts in parent-local space.
+		base.transform.localPosition += this.dec;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+using Instr=Forth.Instr;
+using stackInt=System.Collections.Generic.Stack<int>;
+
+/// <summary>
+/// A script extension. It names its own namespace, turns a function name into an id, then runs that
+/// id on the VM.
+/// </summary>
+abstract public class ForthPlugin : MonoBehaviour {
+
+	public abstract string GetNamespace ();
+	public abstract int ResolveFunction (string s);
+	public abstract void ApplyFunction (int func, Forth vm);
+}

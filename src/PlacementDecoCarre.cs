@@ -1,0 +1,42 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class PlacementDecoCarre : MonoBehaviour
+{
+	public UISprite haut;
+
+	public UISprite bas;
+
+	public UISprite gauche;
+
+	public UISprite droite;
+
+	public bool update;
+
+	public void PlaceChilds()
+	{
+		float z = this.haut.transform.position.z;
+		// Offsets use scale as size: negative height moves down one top-bar height, negative width
+		// of the left side adds its size.
+		float num = -this.haut.transform.localScale.y;
+		float x = this.haut.transform.localScale.x;
+		float num2 = -this.gauche.transform.localScale.x;
+		float y = this.droite.transform.localScale.y;
+		this.haut.transform.localPosition = Vector3.zero;
+		// Bottom, left and right all sit at the same height, one top-bar height plus one left
+		// width below the top.
+		this.bas.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + num + num2, z);
+		this.gauche.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + num + num2, z);
+		// The right side is aligned so its right edge meets the top bar's right edge.
+		this.droite.transform.localPosition = new Vector3(this.haut.transform.localPosition.x + x - y, this.haut.transform.localPosition.y + num + num2, z);
+	}
+
+	private void Update()
+	{
+		if (this.update)
+		{
+			this.update = false;
+			this.PlaceChilds();
+		}
+	}
+}
