@@ -38,7 +38,7 @@ public class DeckStyleScript : MonoBehaviour
 		CardScript.setGlobalBack(this.fg.spriteName, this.bg.color);
 		if (this.spawn != null)
 		{
-			CardScript[] cards = this.spawn.cards;
+			CardScript[] cards = this.spawn.cards.ToArray();
 			for (int i = 0; i < cards.Length; i++)
 			{
 				CardScript cardScript = cards[i];

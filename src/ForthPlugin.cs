@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using Instr=Forth.Instr;
+using Instr=Forth.KindValue;
 using stackInt=System.Collections.Generic.Stack<int>;
 
 /// <summary>

@@ -46,7 +46,7 @@ public class HomeManager : MonoBehaviour
 		PluginScript.Instance.restorePurchases();
 	}
 
-	public void OnInapp(bool b, PluginProps.InAppType t, string name)
+	public void OnInapp(bool b, InAppType t, string name)
 	{
 		Debug.Log(string.Concat(new object[]
 		{
@@ -64,10 +64,10 @@ public class HomeManager : MonoBehaviour
 			Debug.Log("ok");
 			switch (t)
 			{
-			case PluginProps.InAppType.InAppWantToBuy:
+			case InAppType.InAppWantToBuy:
 				return;
-			case PluginProps.InAppType.InAppBuyed:
-			case PluginProps.InAppType.InAppRestored:
+			case InAppType.InAppBuyed:
+			case InAppType.InAppRestored:
 				// Bought and restored are treated alike, both persisting the no-ads flag and
 				// hiding the purchase button.
 				PlayerPrefs.SetInt("Noads", 1);
@@ -77,13 +77,13 @@ public class HomeManager : MonoBehaviour
 					this.toremoveifbuy.SetActive(false);
 				}
 				return;
-			case PluginProps.InAppType.InAppNoPayment:
+			case InAppType.InAppNoPayment:
 				return;
-			case PluginProps.InAppType.InAppNoWantToBuy:
+			case InAppType.InAppNoWantToBuy:
 				return;
-			case PluginProps.InAppType.InAppRestoredFailed:
+			case InAppType.InAppRestoredFailed:
 				return;
-			case PluginProps.InAppType.InAppFailed:
+			case InAppType.InAppFailed:
 				return;
 			}
 		}

@@ -1,0 +1,270 @@
+// Stand-in for Unity's object model: Object, GameObject, Component, Behaviour, MonoBehaviour, Transform, coroutines, attributes.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine {
+	public class Object {
+		internal bool destroyed;
+		string objName = "";
+		public virtual string name { get { return objName; } set { objName = value; } }
+		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
+		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
+		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && (object)a == (object)b; }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && IsNull(this); }
+		public override int GetHashCode() { return GetInstanceID(); }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
+		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
+		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object obj) {
+			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
+			if (go != null) go.transform.root.gameObject.kept = true;
+		}
+		public static Object Instantiate(Object original) { return Engine.Clone(original); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
+			Object o = Engine.Clone(original);
+			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
+			t.position = position; t.rotation = rotation;
+			return o;
+		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
+		public static T FindObjectOfType<T>() where T : Object { T[] a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
+		public static T[] FindObjectsOfType<T>() where T : Object {
+			List<T> l = new List<T>();
+			foreach (GameObject go in Engine.SceneObjects) if (go.activeInHierarchy) {
+				if (go is T) l.Add(go as T);
+				foreach (Component c in go.comps) if (c is T) l.Add(c as T);
+			}
+			return l.ToArray();
+		}
+		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
+	}
+
+	public sealed class GameObject : Object {
+		internal List<Component> comps = new List<Component>();
+		internal bool activeSelfValue = true, isAsset, kept;
+		Transform tr;
+		public string tag = "Untagged";
+		public int layer;
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name, params Type[] components) {
+			this.name = name;
+			isAsset = Engine.BuildingAssets;
+			if (!isAsset) Engine.objects.Add(this);
+			tr = (Transform)Engine.Attach(this, typeof(Transform));
+			foreach (Type t in components) AddComponent(t);
+		}
+		public Transform transform { get { return tr; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfValue; } }
+		public bool activeInHierarchy { get { return activeSelfValue && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value) {
+			if (activeSelfValue == value) return;
+			bool was = activeInHierarchy;
+			activeSelfValue = value;
+			Engine.ActivationChanged(this, was);
+		}
+		public bool CompareTag(string t) { return tag == t; }
+		public Component AddComponent(Type t) { return Engine.Attach(this, t); }
+		public T AddComponent<T>() where T : Component { return (T)Engine.Attach(this, typeof(T)); }
+		public Component GetComponent(Type t) { foreach (Component c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
+		public T GetComponent<T>() { foreach (Component c in comps) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
+		public Component GetComponent(string type) { foreach (Component c in comps) if (c.GetType().Name == type && !c.destroyed) return c; return null; }
+		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in comps) if (c is T && !c.destroyed) l.Add((T)(object)c); return l.ToArray(); }
+		public Component[] GetComponents(Type t) { List<Component> l = new List<Component>(); foreach (Component c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) l.Add(c); return l.ToArray(); }
+		public Component GetComponentInChildren(Type t) { Component[] a = GetComponentsInChildren(t, false); return a.Length > 0 ? a[0] : null; }
+		public T GetComponentInChildren<T>() { T[] a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) {
+			List<T> l = new List<T>();
+			foreach (Component c in Engine.Tree(this, includeInactive)) if (c is T) l.Add((T)(object)c);
+			return l.ToArray();
+		}
+		public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
+		public Component[] GetComponentsInChildren(Type t, bool includeInactive) {
+			List<Component> l = new List<Component>();
+			foreach (Component c in Engine.Tree(this, includeInactive)) if (t.IsInstanceOfType(c)) l.Add(c);
+			return l.ToArray();
+		}
+		public T GetComponentInParent<T>() {
+			for (Transform t = tr; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null && !c.Equals(null)) return c; }
+			return default(T);
+		}
+		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
+		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true); }
+		public void BroadcastMessage(string methodName, object value) {
+			foreach (Transform t in Engine.Transforms(this, false)) Engine.Send(t.gameObject, methodName, value, true);
+		}
+		public static GameObject Find(string name) {
+			if (name.Contains("/")) {
+				string[] p = name.TrimStart('/').Split(new char[] { '/' }, 2);
+				foreach (GameObject go in Engine.objects)
+					if (go.tr.parent == null && go.name == p[0] && go.activeInHierarchy && !go.destroyed) {
+						Transform t = go.tr.Find(p[1]);
+						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+					}
+				return null;
+			}
+			foreach (GameObject go in Engine.objects) if (go.name == name && go.activeInHierarchy && !go.destroyed) return go;
+			return null;
+		}
+		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
+		public static GameObject[] FindGameObjectsWithTag(string tag) {
+			List<GameObject> l = new List<GameObject>();
+			foreach (GameObject go in Engine.objects) if (go.tag == tag && go.activeInHierarchy && !go.destroyed) l.Add(go);
+			return l.ToArray();
+		}
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public class Component : Object {
+		internal GameObject go;
+		internal bool awoken, enableCalled, started;
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go == null ? null : go.transform; } }
+		public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+		public bool CompareTag(string t) { return go.tag == t; }
+		public Component GetComponent(Type t) { return go.GetComponent(t); }
+		public T GetComponent<T>() { return go.GetComponent<T>(); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
+		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t, false); }
+		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
+		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value); }
+		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
+	}
+
+	public class Behaviour : Component {
+		internal bool enabledValue = true;
+		public bool enabled {
+			get { return enabledValue; }
+			set { if (enabledValue == value) return; enabledValue = value; Engine.EnabledChanged(this); }
+		}
+		public bool isActiveAndEnabled { get { return enabledValue && go.activeInHierarchy; } }
+	}
+
+	public class MonoBehaviour : Behaviour {
+		public bool useGUILayout = true;
+		public static void print(object message) { Debug.Log(message); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+		public void Invoke(string methodName, float time) { StartCoroutine(Engine.Delayed(this, methodName, time)); }
+	}
+
+	public class YieldInstruction { }
+	public sealed class Coroutine : YieldInstruction {
+		internal MonoBehaviour owner;
+		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal int waitFrame = -1;
+		internal float waitUntil;
+		internal Coroutine waitFor;
+		internal bool done;
+	}
+	public sealed class WaitForSeconds : YieldInstruction {
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public class Transform : Component, IEnumerable {
+		Transform parentT;
+		internal List<Transform> children = new List<Transform>();
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+		internal Transform() { }
+		public Transform parent {
+			get { return parentT; }
+			set { SetParent(value, true); }
+		}
+		public void SetParent(Transform p, bool worldPositionStays = true) {
+			if (p == parentT) return;
+			Vector3 wp = position, ws = lossyScale;
+			Quaternion wr = rotation;
+			bool was = go.activeInHierarchy;
+			if (parentT != null) parentT.children.Remove(this);
+			parentT = p;
+			if (p != null) p.children.Add(this);
+			if (worldPositionStays) {
+				position = wp; rotation = wr;
+				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
+			}
+			Engine.ActivationChanged(go, was);
+		}
+		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
+		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int i) { return children[i]; }
+		public IEnumerator GetEnumerator() { return new List<Transform>(children).GetEnumerator(); }
+		public Transform Find(string path) {
+			Transform t = this;
+			foreach (string n in path.Split('/')) {
+				Transform f = null;
+				foreach (Transform c in t.children) if (c.name == n && !c.destroyed) { f = c; break; }
+				if (f == null) return null;
+				t = f;
+			}
+			return t;
+		}
+		public Transform FindChild(string path) { return Find(path); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
+		public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
+		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
+		public Vector3 position {
+			get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
+			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation {
+			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
+			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
+		}
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 TransformPoint(Vector3 p) {
+			Vector3 l = localPosition + localRotation * Vector3.Scale(localScale, p);
+			return parentT == null ? l : parentT.TransformPoint(l);
+		}
+		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+		public Vector3 InverseTransformPoint(Vector3 w) {
+			Vector3 q = (parentT == null ? w : parentT.InverseTransformPoint(w)) - localPosition;
+			q = Quaternion.Inverse(localRotation) * q;
+			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
+		}
+		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+		public void Translate(Vector3 d) { localPosition += localRotation * d; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute {
+		public Type m_Type0;
+		public RequireComponent(Type t) { m_Type0 = t; }
+	}
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+}
