@@ -297,9 +297,6 @@ public static class Scenes {
 		OrientationParam op = title.gameObject.AddComponent<OrientationParam>();
 		op.type = "TextScale";
 		op.parameters = new OrientationParam.P[] { new OrientationParam.P { field = "relativeMargin", landscapeValue = 0.1f, portraitValue = 0.2f } };
-		ResizeFontTranslation rft = title.gameObject.AddComponent<ResizeFontTranslation>();
-		rft.lng.Add("English");
-		rft.v.Add(90);
 
 		hm.leftbuttons = Obj("leftbuttons", root, -400, 100);
 		hm.leftbuttons.AddComponent<UIAnchor>().relativeOffset = new Vector2(-0.3f, 0.1f);
@@ -334,7 +331,9 @@ public static class Scenes {
 		Button("FreeCell", hm.promoGameObject, root, "solilink_freecell");
 
 		hm.quit = Obj("quit", root);
-		Label("question", hm.quit, "Do you want to quit?", 0, 100, true);
+		ResizeFontTranslation rft = Label("question", hm.quit, "Do you want to quit?", 0, 100, true).gameObject.AddComponent<ResizeFontTranslation>();
+		rft.lng.Add("English");
+		rft.v.Add(90);
 		Button("Quit", hm.quit, root, "OnQuit");
 		Button("Cancel", hm.quit, root, "onCancelQuit");
 		GameObject frame = Obj("frame", hm.quit);

@@ -308,7 +308,7 @@ public class StackForth {
 		
 		stacki_kinds++;
 		
-		if (k1 == k2) switch(getstack(k2)) {
+		if (getstack(k1) == getstack(k2)) switch(getstack(k2)) {
 			case stacks.B : over<bool>(stack_bools,stacki_bools); stacki_bools++; break;
 			case stacks.F : over<float>(stack_floats,stacki_floats); stacki_floats++; break;
 			case stacks.I : over<int>(stack_ints,stacki_ints); stacki_ints++; break;
@@ -366,9 +366,9 @@ public class StackForth {
 		Forth.KindValue k2 = this.sndKind();
 		stacks s1 = getstack(k1);
 		stacks s2 = getstack(k2);
+		stack_kinds[stacki_kinds-1] = k2;
+		stack_kinds[stacki_kinds-2] = k1;
 		if (s1 != s2) {
-			stack_kinds[stacki_kinds-1] = k2;
-			stack_kinds[stacki_kinds-2] = k1;
 			return;
 		}
 		switch(s1) {

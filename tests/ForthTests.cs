@@ -72,7 +72,7 @@ public class ForthTests {
 	[Theory]
 	[InlineData ("Arith", "int:5 int:3 float:3.5 float:4.5 int:4 int:1 V2(8,12) V3(0.5,1,1.5) V3(0.5,1.5,2.5)")]
 	[InlineData ("Compare", "true true true true false true false true false true")]
-	[InlineData ("Swap", "word:a int:1 int:2 float:3.5 int:2 float:2.5 int:1 word:b int:3 int:1 word:c int:3 word:d int:2 int:3 int:1 int:2")]
+	[InlineData ("Swap", "word:a int:1 int:2 float:3.5 int:2 float:2.5 int:1 word:b int:3 int:1 word:c int:3 word:d int:2 int:3 int:1 int:2 V2(2,4)")]
 	[InlineData ("Compile", "int:42 int:25 int:3 false true")]
 	[InlineData ("Branch", "int:3 int:4 int:-1 int:0 int:1 int:10")]
 	[InlineData ("RStack", "int:1 int:3 int:2 int:20 int:7")]
