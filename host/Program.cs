@@ -111,15 +111,23 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// The active object of that name (trimmed), a child path a/b, or a face-up card by its text.
+	/// An object's name as the player reads it: trimmed, and a game of the list by the game's name.
+	/// </summary>
+	static string Name(GameObject g) {
+		runGame r = g.GetComponent<runGame>();
+		return r != null && r.repos != null ? r.repos.games[r.index].name : g.name.Trim();
+	}
+
+	/// <summary>
+	/// The active object of that name, a child path a/b, or a face-up card by its text.
 	/// </summary>
 	public static GameObject Find(string name) {
 		string[] path = name.Split('/');
 		foreach (GameObject g in Active()) {
-			if (g.name.Trim() != path[path.Length - 1]) continue;
+			if (Name(g) != path[path.Length - 1]) continue;
 			Transform t = g.transform;
 			int i = path.Length - 2;
-			for (; i >= 0 && t.parent != null && t.parent.name.Trim() == path[i]; i--) t = t.parent;
+			for (; i >= 0 && t.parent != null && Name(t.parent.gameObject) == path[i]; i--) t = t.parent;
 			if (i < 0) return g;
 		}
 		foreach (GameObject g in Active()) {
@@ -127,10 +135,6 @@ public static class Program {
 			if (c != null && c.isFront() && CardText(c) == name) return g;
 		}
 		return null;
-	}
-
-	static bool Reached(GameObject g) {
-		return UICamera.Reaches(g);
 	}
 
 	/// <summary>
@@ -154,12 +158,13 @@ public static class Program {
 		}
 		List<string> taps = new List<string>();
 		foreach (GameObject g in active) {
-			if (g.GetComponent<CardScript>() != null || !Reached(g)) continue;
+			if (g.GetComponent<CardScript>() != null || !UICamera.Reaches(g)) continue;
+			string name = g.transform.parent != null && g.transform.parent.GetComponent<runGame>() != null ? Name(g.transform.parent.gameObject) + "/" + Name(g) : Name(g);
 			UIButtonMessage b = g.GetComponent<UIButtonMessage>();
 			UICheckbox box = g.GetComponent<UICheckbox>();
-			if (b != null && b.enabled) taps.Add(g.name.Trim());
-			else if (box != null) taps.Add(g.name.Trim() + (box.isChecked ? " [x]" : " [ ]"));
-			else if (g.GetComponent<runGame>() != null || g.GetComponent<DeckScript>() != null) taps.Add(g.name.Trim());
+			if (b != null && b.enabled) taps.Add(name);
+			else if (box != null) taps.Add(name + (box.isChecked ? " [x]" : " [ ]"));
+			else if (g.GetComponent<runGame>() != null || g.GetComponent<DeckScript>() != null) taps.Add(name);
 		}
 		sb.Append("tap: ").Append(string.Join(", ", taps)).Append('\n');
 		return sb.ToString();

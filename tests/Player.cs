@@ -22,6 +22,7 @@ public static class Player {
 		Forth.overrideFilenames = null;
 		SpawnLoading.sceneToLoad = "home";
 		typeof(HomeManager).GetField("promo", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(AndroidPlugin.GameServices).GetField("signedIn", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		Program.Start();
 	}
 

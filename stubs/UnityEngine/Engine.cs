@@ -90,6 +90,7 @@ namespace UnityEngine {
 		public static void Quit() {
 			foreach (Component c in comps.ToArray()) if (Live(c)) Call(c, "OnApplicationQuit", null, false);
 			foreach (Component c in comps.ToArray()) if (Live(c) && c.enableCalled) { c.enableCalled = false; Call(c, "OnDisable", null, false); }
+			PlayerPrefs.Save();
 			HasQuit = true;
 		}
 
@@ -116,21 +117,28 @@ namespace UnityEngine {
 			go.comps.Add(c);
 			if (!go.isAsset) comps.Add(c);
 			if (!(c is Behaviour)) { c.awoken = true; return c; }
-			if (!cloning) Defaults(c);
+			if (!cloning) Defaults(c, 0);
 			if (!defer && !go.isAsset && go.activeInHierarchy) WakeOne(c);
 			return c;
 		}
 
-		static void Defaults(Component c) {
-			for (Type t = c.GetType(); !IsEngineBase(t); t = t.BaseType)
+		static void Defaults(object o, int depth) {
+			for (Type t = o.GetType(); !IsEngineBase(t) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
+					if (!f.IsPublic || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(o) != null) continue;
 					Type ft = f.FieldType;
-					if (ft == typeof(string)) f.SetValue(c, "");
-					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (depth < 7 && IsSerializableClass(ft)) {
+						object n = ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(ft);
+						Defaults(n, depth + 1);
+						f.SetValue(o, n);
+					}
 				}
 		}
+
+		static bool IsSerializableClass(Type t) { return t.Assembly == typeof(Engine).Assembly && t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false); }
 
 		static bool IsEngineBase(Type t) { return t == null || t == typeof(MonoBehaviour) || t == typeof(Behaviour) || t == typeof(Component) || t == typeof(Object) || t == typeof(Transform); }
 
@@ -261,12 +269,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb) { foreach (Coroutine co in coroutines) if (co.owner == mb) co.done = true; }
-
-		internal static IEnumerator Delayed(MonoBehaviour mb, string method, float time) {
-			yield return new WaitForSeconds(time);
-			Call(mb, method, null, false);
-		}
 
 		// Destruction
 
@@ -293,19 +295,19 @@ namespace UnityEngine {
 			if (go != null) {
 				if (go.activeInHierarchy && !go.isAsset) Deactivate(go);
 				foreach (Component c in Tree(go, true)) if (c.awoken && !go.isAsset) Call(c, "OnDestroy", null, false);
+				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 				foreach (Transform t in Transforms(go, true)) {
 					t.gameObject.destroyed = true;
 					foreach (Component c in t.gameObject.comps) c.destroyed = true;
 				}
-				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 				foreach (Coroutine co in coroutines) if (co.owner.destroyed) co.done = true;
 			} else if (comp != null) {
 				if (comp is Transform) { DestroyNow(comp.go); return; }
 				if (comp.enableCalled) { comp.enableCalled = false; Call(comp, "OnDisable", null, false); }
 				if (comp.awoken && !comp.go.isAsset) Call(comp, "OnDestroy", null, false);
-				comp.destroyed = true;
 				comp.go.comps.Remove(comp);
-				StopCoroutines(comp as MonoBehaviour);
+				comp.destroyed = true;
+				foreach (Coroutine co in coroutines) if (co.owner == comp) co.done = true;
 			} else obj.destroyed = true;
 		}
 
@@ -375,7 +377,7 @@ namespace UnityEngine {
 				foreach (object e in (IList)v) { object x = CloneValue(e, map, depth + 1); n.Add(x == Keep ? null : x); }
 				return n;
 			}
-			if (t.Assembly == typeof(Engine).Assembly && t.IsDefined(typeof(SerializableAttribute), false)) {
+			if (IsSerializableClass(t)) {
 				if (map.TryGetValue(v, out m)) return m;
 				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;

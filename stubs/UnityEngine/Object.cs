@@ -2,45 +2,26 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
 		internal bool destroyed;
 		string objName = "";
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
 		public static bool operator ==(Object a, Object b) { return IsNull(a) ? IsNull(b) : !IsNull(b) && (object)a == (object)b; }
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && IsNull(this); }
-		public override int GetHashCode() { return GetInstanceID(); }
+		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
-		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
 			if (go != null) go.transform.root.gameObject.kept = true;
 		}
 		public static Object Instantiate(Object original) { return Engine.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object o = Engine.Clone(original);
-			Transform t = o is GameObject ? ((GameObject)o).transform : ((Component)o).transform;
-			t.position = position; t.rotation = rotation;
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
-		public static T FindObjectOfType<T>() where T : Object { T[] a = FindObjectsOfType<T>(); return a.Length > 0 ? a[0] : null; }
-		public static T[] FindObjectsOfType<T>() where T : Object {
-			List<T> l = new List<T>();
-			foreach (GameObject go in Engine.SceneObjects) if (go.activeInHierarchy) {
-				if (go is T) l.Add(go as T);
-				foreach (Component c in go.comps) if (c is T) l.Add(c as T);
-			}
-			return l.ToArray();
-		}
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
 
@@ -51,33 +32,28 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public int layer;
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components) {
+		public GameObject(string name) {
 			this.name = name;
 			isAsset = Engine.BuildingAssets;
 			if (!isAsset) Engine.objects.Add(this);
 			tr = (Transform)Engine.Attach(this, typeof(Transform));
-			foreach (Type t in components) AddComponent(t);
 		}
 		public Transform transform { get { return tr; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool value) {
 			if (activeSelfValue == value) return;
 			bool was = activeInHierarchy;
 			activeSelfValue = value;
 			Engine.ActivationChanged(this, was);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 		public Component AddComponent(Type t) { return Engine.Attach(this, t); }
 		public T AddComponent<T>() where T : Component { return (T)Engine.Attach(this, typeof(T)); }
 		public Component GetComponent(Type t) { foreach (Component c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T GetComponent<T>() { foreach (Component c in comps) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
 		public Component GetComponent(string type) { foreach (Component c in comps) if (c.GetType().Name == type && !c.destroyed) return c; return null; }
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); foreach (Component c in comps) if (c is T && !c.destroyed) l.Add((T)(object)c); return l.ToArray(); }
-		public Component[] GetComponents(Type t) { List<Component> l = new List<Component>(); foreach (Component c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) l.Add(c); return l.ToArray(); }
-		public Component GetComponentInChildren(Type t) { Component[] a = GetComponentsInChildren(t, false); return a.Length > 0 ? a[0] : null; }
 		public T GetComponentInChildren<T>() { T[] a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) {
@@ -85,22 +61,8 @@ namespace UnityEngine {
 			foreach (Component c in Engine.Tree(this, includeInactive)) if (c is T) l.Add((T)(object)c);
 			return l.ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) {
-			List<Component> l = new List<Component>();
-			foreach (Component c in Engine.Tree(this, includeInactive)) if (t.IsInstanceOfType(c)) l.Add(c);
-			return l.ToArray();
-		}
-		public T GetComponentInParent<T>() {
-			for (Transform t = tr; t != null; t = t.parent) { T c = t.gameObject.GetComponent<T>(); if (c != null && !c.Equals(null)) return c; }
-			return default(T);
-		}
 		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true); }
-		public void BroadcastMessage(string methodName, object value) {
-			foreach (Transform t in Engine.Transforms(this, false)) Engine.Send(t.gameObject, methodName, value, true);
-		}
 		public static GameObject Find(string name) {
 			if (name.Contains("/")) {
 				string[] p = name.TrimStart('/').Split(new char[] { '/' }, 2);
@@ -114,15 +76,12 @@ namespace UnityEngine {
 			foreach (GameObject go in Engine.objects) if (go.name == name && go.activeInHierarchy && !go.destroyed) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag) {
 			List<GameObject> l = new List<GameObject>();
 			foreach (GameObject go in Engine.objects) if (go.tag == tag && go.activeInHierarchy && !go.destroyed) l.Add(go);
 			return l.ToArray();
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Component : Object {
 		internal GameObject go;
@@ -131,23 +90,15 @@ namespace UnityEngine {
 		public Transform transform { get { return go == null ? null : go.transform; } }
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
-		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t) { return go.GetComponentsInChildren(t, false); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return go.GetComponentsInChildren(t, includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
@@ -156,16 +107,11 @@ namespace UnityEngine {
 			get { return enabledValue; }
 			set { if (enabledValue == value) return; enabledValue = value; Engine.EnabledChanged(this); }
 		}
-		public bool isActiveAndEnabled { get { return enabledValue && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
-		public bool useGUILayout = true;
 		public static void print(object message) { Debug.Log(message); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-		public void Invoke(string methodName, float time) { StartCoroutine(Engine.Delayed(this, methodName, time)); }
 	}
 
 	public class YieldInstruction { }
@@ -181,7 +127,6 @@ namespace UnityEngine {
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public class Transform : Component, IEnumerable {
 		Transform parentT;
@@ -194,7 +139,7 @@ namespace UnityEngine {
 			get { return parentT; }
 			set { SetParent(value, true); }
 		}
-		public void SetParent(Transform p, bool worldPositionStays = true) {
+		internal void SetParent(Transform p, bool worldPositionStays) {
 			if (p == parentT) return;
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
@@ -224,10 +169,6 @@ namespace UnityEngine {
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in new List<Transform>(children)) c.parent = null; }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public Vector3 position {
 			get { return parentT == null ? localPosition : parentT.TransformPoint(localPosition); }
 			set { localPosition = parentT == null ? value : parentT.InverseTransformPoint(value); }
@@ -236,26 +177,18 @@ namespace UnityEngine {
 			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 l = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return parentT == null ? l : parentT.TransformPoint(l);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 w) {
 			Vector3 q = (parentT == null ? w : parentT.InverseTransformPoint(w)) - localPosition;
 			q = Quaternion.Inverse(localRotation) * q;
 			return new Vector3(Div(q.x, localScale.x), Div(q.y, localScale.y), Div(q.z, localScale.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public void Translate(Vector3 d) { localPosition += localRotation * d; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -264,7 +197,4 @@ namespace UnityEngine {
 		public Type m_Type0;
 		public RequireComponent(Type t) { m_Type0 = t; }
 	}
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
 }

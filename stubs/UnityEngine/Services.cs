@@ -7,8 +7,6 @@ namespace UnityEngine {
 	public class Camera : Behaviour {
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public int cullingMask = -1;
-		public bool orthographic = true;
-		public float orthographicSize = 1, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public static Camera main {
 			get {
 				foreach (GameObject go in Engine.objects)
@@ -24,16 +22,11 @@ namespace UnityEngine {
 			}
 		}
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-		public float pixelWidth { get { return pixelRect.width; } }
-		public float pixelHeight { get { return pixelRect.height; } }
 		public Vector3 WorldToScreenPoint(Vector3 p) { Vector3 c = transform.position; Vector2 m = pixelRect.center; return new Vector3(p.x - c.x + m.x, p.y - c.y + m.y, p.z - c.z); }
 		public Vector3 ScreenToWorldPoint(Vector3 p) { Vector3 c = transform.position; Vector2 m = pixelRect.center; return new Vector3(p.x - m.x + c.x, p.y - m.y + c.y, p.z + c.z); }
 		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); Rect r = pixelRect; return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z); }
 		public Vector3 ViewportToWorldPoint(Vector3 v) { Rect r = pixelRect; return ScreenToWorldPoint(new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z)); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { Rect r = pixelRect; return new Vector3((p.x - r.x) / r.width, (p.y - r.y) / r.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 v) { Rect r = pixelRect; return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z); }
-		public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, -farClipPlane)), transform.forward); }
-		public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
+		public Ray ViewportPointToRay(Vector3 v) { return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, -1000f)), transform.forward); }
 	}
 
 	public class Collider : Component {
@@ -63,22 +56,13 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(new Ray(origin, direction), float.PositiveInfinity, -1); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(new Ray(origin, direction), distance, -1); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, float.PositiveInfinity, -1); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) {
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) {
+			Ray ray = new Ray(origin, direction);
 			List<RaycastHit> l = new List<RaycastHit>();
-			foreach (GameObject go in Engine.objects) {
-				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
-				foreach (Collider c in go.GetComponents<Collider>()) { RaycastHit h; if (c.Raycast(ray, out h, distance)) l.Add(h); }
-			}
+			foreach (GameObject go in Engine.objects)
+				if (go.activeInHierarchy) foreach (Collider c in go.GetComponents<Collider>()) { RaycastHit h; if (c.Raycast(ray, out h, float.PositiveInfinity)) l.Add(h); }
 			l.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return l.ToArray();
-		}
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance, int layerMask) {
-			RaycastHit[] a = RaycastAll(ray, distance, layerMask);
-			hit = a.Length > 0 ? a[0] : new RaycastHit();
-			return a.Length > 0;
 		}
 	}
 
@@ -86,7 +70,6 @@ namespace UnityEngine {
 		internal static int w = 1280, h = 720;
 		public static int width { get { return w; } }
 		public static int height { get { return h; } }
-		public static float dpi { get { return 160f; } }
 		public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown = true, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
 		public static void SetResolution(int width, int height, bool fullscreen) { w = width; h = height; }
 		internal static void Reset() { w = 1280; h = 720; autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true; }
@@ -95,9 +78,6 @@ namespace UnityEngine {
 	public static class Time {
 		public static float time { get { return Engine.frame / 30f; } }
 		public static float deltaTime { get { return 1f / 30f; } }
-		public static float realtimeSinceStartup { get { return time; } }
-		public static int frameCount { get { return Engine.frame; } }
-		public static float timeScale = 1;
 	}
 
 	public enum KeyCode {
@@ -110,17 +90,9 @@ namespace UnityEngine {
 	public static class Input {
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-		public static bool GetKey(KeyCode k) { return down.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return false; }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static int touchCount { get { return 0; } }
-		public static bool GetMouseButton(int b) { return false; }
-		public static bool GetMouseButtonDown(int b) { return false; }
-		public static bool GetMouseButtonUp(int b) { return false; }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public enum SystemLanguage {
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German,
@@ -132,26 +104,15 @@ namespace UnityEngine {
 		internal static string pendingLevel, loaded = "";
 		internal static bool quitRequested;
 		public static string loadedLevelName { get { return loaded; } }
-		public static int loadedLevel { get { return Engine.LevelIndex(loaded); } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static string persistentDataPath { get { return Engine.DataPath; } }
 		public static void LoadLevel(string name) { pendingLevel = name; }
-		public static AsyncOperation LoadLevelAsync(string name) { pendingLevel = name; return new AsyncOperation(); }
+		public static void LoadLevelAsync(string name) { pendingLevel = name; }
 		public static void Quit() { quitRequested = true; }
 		public static void OpenURL(string url) { Console.WriteLine("open URL " + url); }
-		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize) {
 			Console.WriteLine("screenshot " + Path.Combine(Engine.DataPath, filename) + " (" + Screen.width * Math.Max(1, superSize) + "x" + Screen.height * Math.Max(1, superSize) + ")");
 		}
-	}
-
-	public class AsyncOperation : YieldInstruction {
-		public bool isDone { get { return Application.pendingLevel == null; } }
-		public float progress { get { return isDone ? 1 : 0; } }
-		public bool allowSceneActivation = true;
 	}
 
 	public static class PlayerPrefs {
@@ -183,8 +144,6 @@ namespace UnityEngine {
 			File.WriteAllLines(FilePath, lines);
 		}
 		public static bool HasKey(string key) { return P.ContainsKey(key); }
-		public static void DeleteKey(string key) { P.Remove(key); }
-		public static void DeleteAll() { P.Clear(); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return P.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key) { return GetFloat(key, 0); }
@@ -200,12 +159,10 @@ namespace UnityEngine {
 		string content;
 		public TextAsset(string text) { content = text; }
 		public string text { get { return content; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(content); } }
 		public override string ToString() { return content; }
 	}
 
 	public static class Resources {
-		public static Object Load(string path) { return Load(path, typeof(TextAsset)); }
 		public static Object Load(string path, Type systemTypeInstance) {
 			string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
 			if (systemTypeInstance != typeof(TextAsset) && systemTypeInstance != typeof(Object) || !File.Exists(f)) return null;
@@ -213,27 +170,26 @@ namespace UnityEngine {
 			t.name = Path.GetFileName(path);
 			return t;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 	}
 
 	public static class Debug {
 		static StreamWriter log;
+		static string logDir;
 		static void Write(string s) {
 			try {
-				if (log == null) {
-					Directory.CreateDirectory(Engine.DataPath);
-					log = new StreamWriter(Path.Combine(Engine.DataPath, "log.txt"), true);
+				if (log == null || logDir != Engine.DataPath) {
+					if (log != null) log.Dispose();
+					logDir = Engine.DataPath;
+					Directory.CreateDirectory(logDir);
+					log = new StreamWriter(Path.Combine(logDir, "log.txt"), true);
 					log.AutoFlush = true;
 				}
 				log.WriteLine(s);
 			} catch (Exception) { }
 		}
 		public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Write("Warning: " + message); Console.Error.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Engine.Errors++; Write("Error: " + message); Console.Error.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Engine.Errors++; Write("Exception: " + e); Console.Error.WriteLine("Exception: " + e); }
 	}
 
@@ -241,8 +197,6 @@ namespace UnityEngine {
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool mute, loop, playOnAwake = true;
 		int playFrame = -1;
 		public bool isPlaying { get { return playFrame == Engine.frame; } }
 		public void Play() {
@@ -250,8 +204,6 @@ namespace UnityEngine {
 			Console.WriteLine("play " + (clip != null ? clip.name : name));
 			playFrame = Engine.frame;
 		}
-		public void PlayOneShot(AudioClip c) { if (AudioListener.volume > 0) Console.WriteLine("play " + (c != null ? c.name : name)); }
-		public void Stop() { playFrame = -1; }
 	}
 
 	public class AudioListener : Behaviour {
@@ -260,52 +212,21 @@ namespace UnityEngine {
 
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public class Font : Object { }
-	public class Texture : Object {
-		public int width = 256, height = 256;
-	}
-	public class Texture2D : Texture {
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-	public class Material : Object {
-		public Texture mainTexture;
-		public Color color = Color.white;
-	}
-	public class GUITexture : Behaviour {
-		public Texture texture;
-		public Color color = Color.gray;
-		public Rect pixelInset;
-	}
+	public class Texture : Object { }
+	public class GUITexture : Behaviour { }
 
-	public class AndroidJavaObject : IDisposable {
-		protected string className;
+	public class AndroidJavaObject {
 		Dictionary<string, object> fields = new Dictionary<string, object>();
-		public AndroidJavaObject(string className, params object[] args) {
-			this.className = className;
-			if (className == "android.util.DisplayMetrics") {
-				fields["density"] = 1f; fields["densityDpi"] = 160; fields["widthPixels"] = Screen.width; fields["heightPixels"] = Screen.height;
-				fields["xdpi"] = 160f; fields["ydpi"] = 160f; fields["scaledDensity"] = 1f;
-			}
-		}
+		public AndroidJavaObject(string className, params object[] args) { }
 		public T Get<T>(string fieldName) { object v; return fields.TryGetValue(fieldName, out v) ? (T)Convert.ChangeType(v, typeof(T)) : default(T); }
-		public void Set<T>(string fieldName, T val) { fields[fieldName] = val; }
-		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName, null); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
 		public void Call(string methodName, params object[] args) {
-			if (methodName == "getMetrics" && args.Length == 1 && args[0] is AndroidJavaObject) {
-				AndroidJavaObject m = new AndroidJavaObject("android.util.DisplayMetrics");
-				foreach (KeyValuePair<string, object> e in m.fields) ((AndroidJavaObject)args[0]).fields[e.Key] = e.Value;
-			}
+			if (methodName != "getMetrics") return;
+			Dictionary<string, object> m = ((AndroidJavaObject)args[0]).fields;
+			m["density"] = 1f; m["densityDpi"] = 160; m["widthPixels"] = Screen.width; m["heightPixels"] = Screen.height;
 		}
-		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName, args); }
-		public void CallStatic(string methodName, params object[] args) { }
-		static T Answer<T>(string member, object[] args) {
-			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(member);
-			if (typeof(T) == typeof(float)) return (T)(object)1f;
-			if (typeof(T) == typeof(int)) return (T)(object)(member.IndexOf("dpi", StringComparison.OrdinalIgnoreCase) >= 0 ? 160 : 0);
-			if (typeof(T) == typeof(string)) return (T)(object)"";
-			return default(T);
-		}
-		public void Dispose() { }
+		static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject {
