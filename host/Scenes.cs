@@ -173,6 +173,11 @@ public static class Scenes {
 		UISprite s = Sprite("sprite", deck, "emplacement", 1, 1);
 		s.pivot = UIWidget.Pivot.Top;
 		s.gameObject.AddComponent<cardsSize>();
+		BoxCollider area = s.gameObject.AddComponent<BoxCollider>();
+		area.center = new Vector3(0, -0.5f, 0);
+		area.size = Vector3.one;
+		area.enabled = false;
+		deck.AddComponent<collidLike>().otherCollider = area;
 		return deck;
 	}
 

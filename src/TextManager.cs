@@ -40,10 +40,10 @@ public static class TextManager {
 	public static readonly Texts translate = new Texts ();
 
 	/// <summary>
-	/// The language of the texts; only English is written.
+	/// The language of the texts: the phone's; only English is written.
 	/// </summary>
 	public static string GetLang ()
 	{
-		return "English";
+		return Application.systemLanguage.ToString ();
 	}
 }
