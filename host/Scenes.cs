@@ -456,6 +456,10 @@ public static class Scenes {
 		GameObject redo = Button<AutoBtnMessage>("redo", spawn.buttons, root, "OnClickNext", -100);
 		spawn.back = new UISprite[] { Sprite("icon", undo, "ICN_undo", 60, 60) };
 		spawn.next = new UISprite[] { Sprite("icon", redo, "ICN_redo", 60, 60) };
+		Button("New game", spawn.buttons, root, "OnClickRetry");
+		Button("Help", spawn.buttons, root, "OnHelp");
+		Button("Settings", spawn.buttons, root, "OnClickSettings");
+		Button("Statistics", spawn.buttons, root, "OnClickStats");
 		Button("menu", spawn.buttons, root, "OnClickBackButton", 200);
 
 		GameObject score = Obj("score", root, 0, 330);
@@ -470,11 +474,7 @@ public static class Scenes {
 
 		spawn.backLayout = Obj("backLayout", root);
 		Button("Resume", spawn.backLayout, root, "OnClickBackButton");
-		Button("New game", spawn.backLayout, root, "OnClickRetry");
 		Button("Restart", spawn.backLayout, root, "resetGame");
-		Button("Help", spawn.backLayout, root, "OnHelp");
-		Button("Settings", spawn.backLayout, root, "OnClickSettings");
-		Button("Statistics", spawn.backLayout, root, "OnClickStats");
 		Button("Other games", spawn.backLayout, root, "OnOtherGames");
 		Button("Home", spawn.backLayout, root, "OnClickHome");
 		spawn.backLayout.SetActive(false);
