@@ -298,7 +298,7 @@ public class StackForth {
 		tab[max] = tab[max - 1];
 	}
 	/// <summary>
-	/// When the top two values share a kind, the copy sits two below in that array. Otherwise the
+	/// When the top two values share an array, the copy sits two below in it. Otherwise the
 	/// second value is the top of its own array, so that array's top is duplicated.
 	/// </summary>
 	public void over() {
@@ -358,8 +358,8 @@ public class StackForth {
 	}
 	
 	/// <summary>
-	/// Values of different kinds sit in separate arrays, so swapping their two kind entries is
-	/// enough to change their order.
+	/// The two kind entries are always swapped. Values in separate arrays need nothing more; two
+	/// values of one array (such as a Vector2 and a Vector3) are swapped there too.
 	/// </summary>
 	public void swap() {
 		Forth.KindValue k1 = this.headKind();
