@@ -12,7 +12,7 @@ public static class Program {
 		Start();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			if (!Execute(line)) return;
+			if (!Execute(line) || Engine.HasQuit) return;
 		}
 		Engine.Quit();
 	}

@@ -71,6 +71,7 @@ public static class Scenes {
 		c.startsChecked = on;
 		c.eventReceiver = receiver;
 		c.functionName = function;
+		c.gameObject.AddComponent<BoxCollider>();
 		return c;
 	}
 

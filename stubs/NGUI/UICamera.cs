@@ -4,9 +4,12 @@ using UnityEngine;
 public class UICamera : MonoBehaviour {
 	public LayerMask eventReceiverMask = -1;
 
-	// True when an enabled UICamera of an enabled camera takes events from go's layer.
+	// True when go has an enabled collider and an enabled UICamera of an enabled camera takes
+	// events from go's layer.
 	public static bool Reaches(GameObject go) {
 		if (go == null || !go.activeInHierarchy) return false;
+		Collider box = go.GetComponent<Collider>();
+		if (box == null || !box.enabled) return false;
 		foreach (Camera cam in Camera.allCameras) {
 			UICamera uc = cam.GetComponent<UICamera>();
 			if (uc != null && uc.enabled && (uc.eventReceiverMask.value & (1 << go.layer)) != 0) return true;
