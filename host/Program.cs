@@ -58,10 +58,15 @@ public static class Program {
 			}
 			break;
 		}
-		case "key":
-			Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-			Engine.Frame();
+		case "key": {
+			KeyCode k;
+			if (!Enum.TryParse(arg, true, out k)) Console.WriteLine("no key " + arg);
+			else {
+				Engine.PressKey(k);
+				Engine.Frame();
+			}
 			break;
+		}
 		case "rotate":
 			Rotate();
 			break;

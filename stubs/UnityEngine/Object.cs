@@ -20,7 +20,6 @@ namespace UnityEngine {
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
 			if (go != null) go.transform.root.gameObject.kept = true;
 		}
-		public static Object Instantiate(Object original) { return Engine.Clone(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 	}
@@ -39,7 +38,6 @@ namespace UnityEngine {
 			tr = (Transform)Engine.Attach(this, typeof(Transform));
 		}
 		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy { get { return activeSelfValue && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) {
@@ -48,7 +46,6 @@ namespace UnityEngine {
 			activeSelfValue = value;
 			Engine.ActivationChanged(this, was);
 		}
-		public Component AddComponent(Type t) { return Engine.Attach(this, t); }
 		public T AddComponent<T>() where T : Component { return (T)Engine.Attach(this, typeof(T)); }
 		public Component GetComponent(Type t) { foreach (Component c in comps) if (t.IsInstanceOfType(c) && !c.destroyed) return c; return null; }
 		public T GetComponent<T>() { foreach (Component c in comps) if (c is T && !c.destroyed) return (T)(object)c; return default(T); }
@@ -89,16 +86,10 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go == null ? null : go.transform; } }
 		public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component {
@@ -134,7 +125,6 @@ namespace UnityEngine {
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
-		internal Transform() { }
 		public Transform parent {
 			get { return parentT; }
 			set { SetParent(value, true); }

@@ -37,7 +37,7 @@ namespace UnityEngine {
 			float d;
 			hitInfo = new RaycastHit();
 			if (!enabledValue || !bounds.IntersectRay(ray, out d) || d > maxDistance) return false;
-			hitInfo.collider = this; hitInfo.distance = d; hitInfo.point = ray.GetPoint(d);
+			hitInfo.collider = this; hitInfo.distance = d;
 			return true;
 		}
 	}
@@ -80,19 +80,14 @@ namespace UnityEngine {
 		public static float deltaTime { get { return 1f / 30f; } }
 	}
 
-	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Home = 278, End = 279, Menu = 319, Mouse0 = 323
-	}
+	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
 	public static class Input {
 		internal static HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 	}
 
-	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
 	public enum SystemLanguage {
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German,
@@ -193,15 +188,12 @@ namespace UnityEngine {
 		public static void LogException(Exception e) { Engine.Errors++; Write("Exception: " + e); Console.Error.WriteLine("Exception: " + e); }
 	}
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
 		int playFrame = -1;
 		public bool isPlaying { get { return playFrame == Engine.frame; } }
 		public void Play() {
 			if (AudioListener.volume <= 0) return;
-			Console.WriteLine("play " + (clip != null ? clip.name : name));
+			Console.WriteLine("play " + name);
 			playFrame = Engine.frame;
 		}
 	}
@@ -210,7 +202,7 @@ namespace UnityEngine {
 		public static float volume = 1;
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal }
 	public class Font : Object { }
 	public class Texture : Object { }
 	public class GUITexture : Behaviour { }
@@ -223,8 +215,7 @@ namespace UnityEngine {
 		public T Call<T>(string methodName, params object[] args) { return Answer<T>(); }
 		public void Call(string methodName, params object[] args) {
 			if (methodName != "getMetrics") return;
-			Dictionary<string, object> m = ((AndroidJavaObject)args[0]).fields;
-			m["density"] = 1f; m["densityDpi"] = 160; m["widthPixels"] = Screen.width; m["heightPixels"] = Screen.height;
+			((AndroidJavaObject)args[0]).fields["density"] = 1f;
 		}
 		static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default(T); }
 	}
