@@ -45,6 +45,7 @@ public static class Scenes {
 	}
 
 	static UISprite Sprite(string name, GameObject parent, string sprite, float w = 100, float h = 100) {
+		Art(sprite);
 		UISprite s = Add<UISprite>(name, parent);
 		s.atlas = atlas;
 		s.spriteName = sprite;
@@ -122,11 +123,22 @@ public static class Scenes {
 		}
 	}
 
+	/// <summary>
+	/// The atlas holds each sprite's name, its art a blank placeholder.
+	/// </summary>
+	static void Art(params string[] names) {
+		foreach (string n in names)
+			if (atlas.GetSprite(n) == null) atlas.spriteList.Add(new UIAtlas.Sprite { name = n });
+	}
+
 	static void Assets() {
 		Engine.BuildingAssets = true;
 		atlas = new GameObject("Atlas").AddComponent<UIAtlas>();
 		font = new GameObject("Font").AddComponent<UIFont>();
 		Engine.BuildingAssets = false;
+		Art("A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K", "IMG_Coeur", "IMG_Carreau", "IMG_Pic", "IMG_trefle",
+			"emplacement_A", "emplacement_K", "emplacement_Q", "emplacement_J", "emplacement_trash", "emplacement_shuffle",
+			"ICN_GooglePlayGames_ON2", "ICN_favourites_yellow");
 	}
 
 	/// <summary>
@@ -191,8 +203,6 @@ public static class Scenes {
 		screenshots shots = Obj("screenshots", null).AddComponent<screenshots>();
 		shots.resolutions.Add(new screenshots.resolution { w = 1280, h = 720, s = 1, name = "phone" });
 		shots.resolutions.Add(new screenshots.resolution { w = 2048, h = 1536, s = 1, name = "tablet" });
-		FindBadObjects bad = root.AddComponent<FindBadObjects>();
-		bad.update = true;
 	}
 
 	// ---- loading ----
@@ -276,6 +286,7 @@ public static class Scenes {
 	static void Home() {
 		GameObject root = Root("home");
 		HomeManager hm = root.AddComponent<HomeManager>();
+		root.AddComponent<FindBadObjects>().update = true;
 		Background(root);
 		hm.background = Obj("background", root).AddComponent<GUITexture>();
 		RefFontSelect rf = root.AddComponent<RefFontSelect>();

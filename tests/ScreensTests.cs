@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -144,10 +145,11 @@ public class ScreensTests {
 
 	[Fact]
 	public void ScreenshotSeriesOnSpace() {
-		string shots = Player.Do("wait 0.1", "key Space", "wait 3");
+		string shots = Player.Do("wait 5", "key Space", "wait 3");
 		Assert.Contains("phone_1280x720_", shots);
 		Assert.Contains("tablet_2048x1536_", shots);
 		Assert.Null(Program.Find("root").GetComponent<FindBadObjects>());
+		Assert.Contains("sprite = ICN_GooglePlayGames_ON atlas = Atlas", File.ReadAllText(Path.Combine(System.Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH"), "log.txt")));
 		Assert.Equal(0, Engine.Errors);
 	}
 }

@@ -55,6 +55,7 @@ namespace UnityEngine {
 				Component c = comps[i];
 				if (!c.started && c.awoken && Live(c) && c is MonoBehaviour && ((Behaviour)c).enabledValue) { c.started = true; Call(c, "Start", null, false); }
 			}
+			Each("FixedUpdate");
 			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.done) continue;
@@ -62,7 +63,6 @@ namespace UnityEngine {
 				if (frame > co.waitFrame && Time.time >= co.waitUntil - 1e-4f && (co.waitFor == null || co.waitFor.done)) Step(co);
 			}
 			coroutines.RemoveAll(co => co.done);
-			Each("FixedUpdate");
 			Each("LateUpdate");
 			ProcessDestroys();
 			Input.down.Clear();
@@ -88,7 +88,6 @@ namespace UnityEngine {
 		}
 
 		public static void Quit() {
-			foreach (Component c in comps.ToArray()) if (Live(c)) Call(c, "OnApplicationQuit", null, false);
 			foreach (Component c in comps.ToArray()) if (Live(c) && c.enableCalled) { c.enableCalled = false; Call(c, "OnDisable", null, false); }
 			PlayerPrefs.Save();
 			HasQuit = true;
