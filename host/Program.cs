@@ -143,7 +143,8 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// The screen as text: the scene, the labels, the piles and what a tap reaches.
+	/// The screen as text: the scene, the labels, the piles and what a tap reaches (face-up cards by
+	/// their text).
 	/// </summary>
 	public static string Show() {
 		StringBuilder sb = new StringBuilder();
@@ -163,7 +164,12 @@ public static class Program {
 		}
 		List<string> taps = new List<string>();
 		foreach (GameObject g in active) {
-			if (g.GetComponent<CardScript>() != null || !UICamera.Reaches(g)) continue;
+			if (!UICamera.Reaches(g)) continue;
+			CardScript card = g.GetComponent<CardScript>();
+			if (card != null) {
+				if (card.isFront()) taps.Add(CardText(card));
+				continue;
+			}
 			string name = g.transform.parent != null && g.transform.parent.GetComponent<runGame>() != null ? Name(g.transform.parent.gameObject) + "/" + Name(g) : Name(g);
 			UIButtonMessage b = g.GetComponent<UIButtonMessage>();
 			UICheckbox box = g.GetComponent<UICheckbox>();
