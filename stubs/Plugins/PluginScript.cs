@@ -35,14 +35,13 @@ public class PluginScript : MonoBehaviour
 
 	static List<GameObject> sceneObjects()
 	{
-		return Engine.SceneObjects.FindAll(go => go != null && go.activeInHierarchy);
+		return Engine.SceneObjects.FindAll(go => go.activeInHierarchy);
 	}
 
 	static void toScene(string message)
 	{
 		foreach (GameObject go in sceneObjects())
-			if (go != null)
-				go.SendMessage(message);
+			go.SendMessage(message);
 	}
 
 	static void answerInapp(bool ok, InAppType t, string name)
@@ -50,8 +49,6 @@ public class PluginScript : MonoBehaviour
 		object[] args = { ok, t, name };
 		foreach (GameObject go in sceneObjects())
 		{
-			if (go == null)
-				continue;
 			foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>())
 			{
 				MethodInfo m = c.GetType().GetMethod("OnInapp", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { typeof(bool), typeof(InAppType), typeof(string) }, null);

@@ -88,7 +88,7 @@ namespace UnityEngine {
 		}
 
 		public static void Quit() {
-			foreach (Component c in comps.ToArray()) if (Live(c) && c.enableCalled) { c.enableCalled = false; Call(c, "OnDisable", null, false); }
+			foreach (Component c in comps.ToArray()) if (Live(c)) Disable(c);
 			PlayerPrefs.Save();
 			HasQuit = true;
 		}
@@ -148,7 +148,15 @@ namespace UnityEngine {
 		static void WakeOne(Component c) {
 			if (!c.awoken) { c.awoken = true; Call(c, "Awake", null, false); }
 			Behaviour b = c as Behaviour;
-			if (b != null && b.enabledValue && !c.enableCalled && Live(c)) { c.enableCalled = true; Call(c, "OnEnable", null, false); }
+			if (b != null && b.enabledValue && Live(c)) Enable(c);
+		}
+
+		static void Enable(Component c) {
+			if (!c.enableCalled) { c.enableCalled = true; Call(c, "OnEnable", null, false); }
+		}
+
+		static void Disable(Component c) {
+			if (c.enableCalled) { c.enableCalled = false; Call(c, "OnDisable", null, false); }
 		}
 
 		internal static void ActivationChanged(GameObject go, bool was) {
@@ -168,15 +176,15 @@ namespace UnityEngine {
 
 		static void Deactivate(GameObject go) {
 			foreach (Component c in go.comps.ToArray())
-				if (c.enableCalled && !c.destroyed) { c.enableCalled = false; Call(c, "OnDisable", null, false); }
+				if (!c.destroyed) Disable(c);
 			foreach (Coroutine co in coroutines) if (co.owner.go == go) co.done = true;
 			foreach (Transform t in go.transform.children.ToArray()) if (t.gameObject.activeSelfValue) Deactivate(t.gameObject);
 		}
 
 		internal static void EnabledChanged(Behaviour b) {
 			if (defer || b.go == null || b.go.isAsset || !b.awoken || !Live(b)) return;
-			if (b.enabledValue && !b.enableCalled) { b.enableCalled = true; Call(b, "OnEnable", null, false); }
-			else if (!b.enabledValue && b.enableCalled) { b.enableCalled = false; Call(b, "OnDisable", null, false); }
+			if (b.enabledValue) Enable(b);
+			else Disable(b);
 		}
 
 		internal static IEnumerable<Transform> Transforms(GameObject go, bool includeInactive) {
@@ -302,7 +310,7 @@ namespace UnityEngine {
 				foreach (Coroutine co in coroutines) if (co.owner.destroyed) co.done = true;
 			} else if (comp != null) {
 				if (comp is Transform) { DestroyNow(comp.go); return; }
-				if (comp.enableCalled) { comp.enableCalled = false; Call(comp, "OnDisable", null, false); }
+				Disable(comp);
 				if (comp.awoken && !comp.go.isAsset) Call(comp, "OnDestroy", null, false);
 				comp.go.comps.Remove(comp);
 				comp.destroyed = true;
