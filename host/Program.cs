@@ -143,14 +143,23 @@ public static class Program {
 	}
 
 	/// <summary>
+	/// Where the player sees an object: its position on the screen through its camera.
+	/// </summary>
+	static Vector3 ScreenPosition(GameObject g) {
+		Camera cam = NGUITools.FindCameraForLayer(g.layer);
+		return cam != null ? cam.WorldToScreenPoint(g.transform.position) : g.transform.position;
+	}
+
+	/// <summary>
 	/// The screen as text: the scene, the labels, the piles and what a tap reaches (face-up cards by
-	/// their text).
+	/// their text); labels and taps top to bottom, then left to right.
 	/// </summary>
 	public static string Show() {
 		StringBuilder sb = new StringBuilder();
 		sb.Append("scene ").Append(Application.loadedLevelName).Append('\n');
 		List<GameObject> active = Active().ToList();
-		foreach (GameObject g in active) {
+		List<GameObject> onScreen = active.OrderByDescending(g => Math.Round(ScreenPosition(g).y)).ThenBy(g => ScreenPosition(g).x).ToList();
+		foreach (GameObject g in onScreen) {
 			UILabel l = g.GetComponent<UILabel>();
 			if (l != null && l.enabled && !string.IsNullOrEmpty(l.text))
 				sb.Append("label ").Append(g.name.Trim()).Append(": ").Append(l.text.Replace("\n", " / ")).Append('\n');
@@ -163,7 +172,7 @@ public static class Program {
 			sb.Append('\n');
 		}
 		List<string> taps = new List<string>();
-		foreach (GameObject g in active) {
+		foreach (GameObject g in onScreen) {
 			if (!UICamera.Reaches(g)) continue;
 			CardScript card = g.GetComponent<CardScript>();
 			if (card != null) {

@@ -425,13 +425,14 @@ public static class Scenes {
 		disableanchors da = root.AddComponent<disableanchors>();
 		BoutonsSuperposes prev = null;
 		for (int i = 0; i < sorts.Length; i++) {
-			GameObject holder = Obj("sort " + sorts[i], root, -500 + 250 * i, 320);
+			GameObject holder = Obj("sort " + sorts[i], root);
 			BoutonsSuperposes bs = holder.AddComponent<BoutonsSuperposes>();
 			bs.thiskindsort = (Repository.kindSort)i;
 			bs.r = repo;
 			bs.prev = prev;
 			prev = bs;
 			da.anchors.Add(holder.AddComponent<UIAnchor>());
+			holder.GetComponent<UIAnchor>().relativeOffset = new Vector2(-0.4f + 0.2f * i, 0.45f);
 			GameObject b = Button(sorts[i], holder, root, sortFunctions[i]);
 			b.AddComponent<UIStretch>().style = UIStretch.Style.Both;
 			Sprite("pic", b, "ICN_sort", 60, 60);

@@ -24,7 +24,7 @@ public class GameListTests {
 		Assert.Equal(new List<string> { "Games/Stdlib", "Games/Common", "Games/Klondike" }, r.games[0].sources);
 		Assert.Equal(new List<string> { "Games/Stdlib", "Games/Common", "Games/FreeCell" }, r.games[1].sources);
 		string list = Player.Do("show");
-		Assert.Contains("tap: Name, Favourites, Category, Last played, Most played, Random, Back, Klondike, Klondike/star, FreeCell, FreeCell/star", list);
+		Assert.Contains("tap: Name, Favourites, Category, Last played, Most played, FreeCell, FreeCell/star, Klondike, Klondike/star, Back, Random", list);
 		Assert.Contains("label difficulty: Medium", list);
 		Assert.Contains("label difficulty: Advanced", list);
 		Player.Do("tap Klondike", "wait 5", "tap menu", "tap Home", "wait 1", "tap Play", "wait 1");
@@ -41,9 +41,9 @@ public class GameListTests {
 		Assert.Contains("FreeCell/star", Player.Do("show"));
 		Player.Do("tap Name");
 		Assert.True(Y(r, "FreeCell") > Y(r, "Klondike"));
-		Assert.DoesNotContain("tap: Name, Favourites, Category, Last played, Most played, Random, Back\n", Player.Do("show"));
-		Assert.EndsWith("Back\n", Player.Do("tap Favourites", "show"));
-		Assert.EndsWith("Back\n", Player.Do("tap Last played", "show"));
+		Assert.DoesNotContain("Most played, Back, Random\n", Player.Do("show"));
+		Assert.EndsWith("Most played, Back, Random\n", Player.Do("tap Favourites", "show"));
+		Assert.EndsWith("Most played, Back, Random\n", Player.Do("tap Last played", "show"));
 		Player.Do("tap Name", "tap FreeCell/star", "tap Favourites");
 		Assert.DoesNotContain("Klondike", Player.Do("show"));
 		Player.Do("tap FreeCell", "wait 5", "tap menu", "tap Home", "wait 1", "tap Play", "wait 1", "tap Klondike", "wait 5");

@@ -78,7 +78,7 @@ public class KlondikeTests {
 		Player.Do("tap Play again", "wait 5");
 		LastKing();
 		string rate = Player.Do("tap KH", "wait 1", "show");
-		Assert.Contains("tap: Rate, Later, stock", rate);
+		Assert.EndsWith("Rate, Later\n", rate);
 		Player.Do("tap Later", "tap Play again", "wait 5");
 		PlayerPrefs.SetInt("nb_game_won_ask4rate", 13);
 		LastKing();
@@ -109,7 +109,7 @@ public class KlondikeTests {
 	[Fact]
 	public void BackMenuHelpWithRulesOverviewAndHome() {
 		Assert.Contains("tap: Resume, Restart, Other games, Home\n", Player.Do("key Escape", "show"));
-		Assert.Contains("tap: New game, Help", Player.Do("key Escape", "show"));
+		Assert.Contains("New game, Help", Player.Do("key Escape", "show"));
 		string help = Player.Do("tap Help", "wait 1", "show");
 		Assert.Contains("label goal: Move all 52 cards onto the four foundations", help);
 		Assert.Contains("label howtoplay: Tap the stock", help);

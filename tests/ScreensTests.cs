@@ -35,7 +35,7 @@ public class ScreensTests {
 		string quit = Player.Do("key Escape", "show");
 		Assert.Contains("Quit, Cancel", quit);
 		Assert.DoesNotContain("Play", quit);
-		Assert.Contains("tap: Play", Player.Do("tap Cancel", "show"));
+		Assert.Contains("Play, Settings", Player.Do("tap Cancel", "show"));
 		Player.Do("key Escape", "tap Quit");
 		Assert.True(Engine.HasQuit);
 		Player.New();
@@ -66,7 +66,7 @@ public class ScreensTests {
 		Assert.Contains("list open", Player.Do("tap More games"));
 		string back = Player.Do("key Escape", "show");
 		Assert.Contains("closed", back);
-		Assert.Contains("tap: Play", back);
+		Assert.Contains("Play, Settings", back);
 		Assert.Contains("list open", Player.Do("tap Other games"));
 		Player.Do("key Escape", "tap Settings", "key Escape");
 		Assert.DoesNotContain("promo shown", Player.Do("tap Play", "wait 1", "tap Back", "wait 1"));
