@@ -274,10 +274,9 @@ public abstract class DeckScript : MonoBehaviour {
 	
 	public void shuffle(){
 		int nCard = cards.Count;
-		// k is always above i (the upper bound is exclusive), so with two or more cards none stays
-		// in place.
+		// k may be i itself (the upper bound is exclusive), so every order of the cards can come out.
 		for (int i = 0; i < nCard -1 ; i++) { 
-			int k = Random.Range(i+1, nCard);
+			int k = Random.Range(i, nCard);
 			//swap i and k
 			CardScript tmp = cards[i];
 			cards[i] = cards[k];

@@ -14,6 +14,10 @@ public class DragFromTo : MonoBehaviour {
 	
 	void Start () {
 		// Dragging stays off until the clip range has settled.
+		if (p == null)
+		{
+			p = GetComponent<UIPanel>();
+		}
 		p.GetComponent<UIDraggablePanel>().enabled=false;
 	}
 
@@ -38,7 +42,7 @@ public class DragFromTo : MonoBehaviour {
 		// Clip width in UI units, screen width less a percent and a fixed right margin.
 		float r = pixelsize*Screen.width*(1-marginRightPercent)-marginRightInt;
 		
-		var clipr =  new Vector4(r/2f - pixelsize*Screen.width/2f, (topposition+bottomposition- Screen.height ) / 2f, r, pixelsize*(topposition-bottomposition));
+		var clipr =  new Vector4(r/2f - pixelsize*Screen.width/2f, pixelsize*(topposition+bottomposition- Screen.height ) / 2f, r, pixelsize*(topposition-bottomposition));
 		
 		p.clipRange = clipr;
 		

@@ -89,14 +89,15 @@ public class Forth: MonoBehaviour
         rstack[rstacki++] = v;
     }
     /// <summary>
-    /// On underflow it returns -1 and pauses the VM. rstacki is left decremented, and the freed
-    /// cell is set to -1 to make stale reads visible.
+    /// On underflow it returns -1 and pauses the VM, with rstacki put back so that the VM can go
+    /// on. The freed cell is set to -1 to make stale reads visible.
     /// </summary>
     int RPop()
     {
         rstacki--;
         if (rstacki < 0 || rstacki >= rstack.Length)
         {
+            rstacki++;
             LogError("Return stack underflow");
             return -1;
         }
@@ -171,7 +172,7 @@ public class Forth: MonoBehaviour
         if (filecontent == null)
             return null;
         // If we reach the end of the file
-        if (new_position == -1 || position >= filecontent.Length - 1)
+        if (new_position == int.MaxValue || position >= filecontent.Length - 1)
         {
             string res = filecontent.Substring(position);
             new_position = filecontent.Length;
@@ -398,7 +399,11 @@ public class Forth: MonoBehaviour
                     for (int i = 0; i < parameters.Length; i++)
                         parameters[i] = s.Pop().ob;
                     if (o == null)
-                        Debug.Log(" object = " + o + " name = " + name);
+                    {
+                        // Like a failed call: the VM pauses and nothing is pushed.
+                        LogError(" object = " + o + " name = " + name);
+                        break;
+                    }
                     MethodInfo m = o.GetType().GetMethod(name);
                     if (m == null)
                         Debug.Log(" object = " + o + " name = " + name);
@@ -466,7 +471,12 @@ public class Forth: MonoBehaviour
                     object o = s.PopObject();
                     object value = null;
                     if (o == null)
+                    {
+                        // Like a missing member: the VM pauses and null is pushed.
                         LogError("object = " + o + " field = " + n);
+                        s.PushObject(null);
+                        break;
+                    }
 
                     Type t = o.GetType();
 
@@ -502,7 +512,12 @@ public class Forth: MonoBehaviour
                     string n = s.PopString();
                     object o = s.PopObject();
                     if (o == null)
-                        Debug.Log("object = " + o + " field = " + n);
+                    {
+                        // The new value is dropped and the VM pauses, as when the member is missing.
+                        LogError("object = " + o + " field = " + n);
+                        s.Drop();
+                        break;
+                    }
 
                     object value = s.PopObject();
                     Type t = o.GetType();

@@ -137,11 +137,12 @@ public class Repository : MonoBehaviour
 	private void AddSourceFile(string filename, Repository.Game g)
 	{
 		// Skipping files already present stops repeats and endless recursion on cyclic
-		// dependencies.
+		// dependencies: the file is listed before its dependencies are followed.
 		if (g.sources.Contains(filename))
 		{
 			return;
 		}
+		g.sources.Add(filename);
 		foreach (Repository.Deps current in this.alldeps)
 		{
 			if (current.name == filename)
@@ -156,7 +157,8 @@ public class Repository : MonoBehaviour
 				}
 			}
 		}
-		// Added after its dependencies, so sources are ordered dependencies first.
+		// Moved after its dependencies, so sources are ordered dependencies first.
+		g.sources.Remove(filename);
 		g.sources.Add(filename);
 	}
 
@@ -170,11 +172,10 @@ public class Repository : MonoBehaviour
 			string text2 = array2[i];
 			string[] collection = text2.Split("\t".ToCharArray());
 			List<string> list = new List<string>(collection);
+			// Empty cells from repeated tabs are removed before the two-column check.
+			list.RemoveAll((string s) => s.Equals(string.Empty));
 			if (list.Count >= 2)
 			{
-				// Empty cells from repeated tabs are removed after the two-column check, so a line
-				// of only tabs can still make an entry with no name.
-				list.RemoveAll((string s) => s.Equals(string.Empty));
 				Repository.Deps deps = new Repository.Deps();
 				deps.name = list[0];
 				deps.need = new List<string>();
@@ -195,9 +196,8 @@ public class Repository : MonoBehaviour
 			string[] collection2 = text3.Split("\t".ToCharArray());
 			List<string> list2 = new List<string>(collection2);
 			list2.RemoveAll((string s) => s.Equals(string.Empty));
-			// Lines with fewer than three fields are skipped, but indices 3 and 4 are read, so a
-			// valid line needs at least five fields.
-			if (list2.Count >= 3)
+			// Lines with fewer than five fields are skipped: indices 0 to 4 are read.
+			if (list2.Count >= 5)
 			{
 				// Lines starting with '#' are comments.
 				if (text3[0] != '#')

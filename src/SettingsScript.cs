@@ -225,7 +225,7 @@ public class SettingsScript : MonoBehaviour {
 		if (PluginScript.Instance != null)
 		{
 			PluginScript.Instance.track ("News");
+			PluginScript.Instance.showNews();
 		}
-		PluginScript.Instance.showNews();
 	}
 }

@@ -149,9 +149,8 @@ public abstract class SpawnScriptBase : MonoBehaviour
 
 		if (PluginScript.Instance != null) {
 			PluginScript.Instance.track (getName () + "/Ask4Rate/Rate");
+			PluginScript.Instance.rate ();
 		}
-
-		PluginScript.Instance.rate ();
 	}
 
 	/// <summary>
@@ -544,9 +543,8 @@ public abstract class SpawnScriptBase : MonoBehaviour
 	{
 		if (PluginScript.Instance != null) {
 			PluginScript.Instance.track (getName () + "/Ingame/MoreGames");
+			PluginScript.Instance.showOtherGames ();
 		}
-
-		PluginScript.Instance.showOtherGames ();
 
 	}
 

@@ -41,6 +41,7 @@ public class SpritePickerScript : MonoBehaviour
 		bg_texture.mainTexture = my_texture;
 		PlayerPrefs.SetString("background", spriteName);
 		// Moves the highlight frame onto this picker's first child.
-		hover.GetComponent<UIAnchor>().widgetContainer = transform.GetChild(0).GetComponent<UISprite>();
+		if (hover != null)
+			hover.GetComponent<UIAnchor>().widgetContainer = transform.GetChild(0).GetComponent<UISprite>();
 	}
 }

@@ -88,8 +88,8 @@ public class StackForth {
 	}
 	
 	/// <summary>
-	/// Only the field that matches the popped kind is written, so the other fields of v still hold
-	/// values from earlier pops.
+	/// Each typed setter writes both the value and its kind, and Value is a struct, so nothing of
+	/// an earlier pop is left in what a caller gets.
 	/// </summary>
 	public Forth.Value Pop() {
 		
@@ -153,7 +153,7 @@ public class StackForth {
 	public UnityEngine.Object PopGameObject() {
 		
 		// On a kind mismatch the error message pops the wrong value in order to show it.
-		if (stack_kinds[stacki_kinds-1] != Forth.KindValue.K_GameObject) Forth.LogError("GameObject expected ! got " + stack_kinds[stacki_kinds-1] + " (" +Pop() + ")");
+		if (stack_kinds[stacki_kinds-1] != Forth.KindValue.K_GameObject) {Forth.LogError("GameObject expected ! got " + stack_kinds[stacki_kinds-1] + " (" +Pop() + ")"); return null;}
 	
 		stacki_kinds--;
 		
@@ -206,7 +206,8 @@ public class StackForth {
 	public int PopInteger() {
 		
 		stacki_kinds--;
-		if (stack_kinds[stacki_kinds] != Forth.KindValue.Integer) Forth.LogError("Integer expected ! got " + stack_kinds[stacki_kinds] + " (" +Pop() + ")");
+		// On a mismatch the index is put back, so that the message pops and shows the wrong value itself.
+		if (stack_kinds[stacki_kinds] != Forth.KindValue.Integer) {Forth.LogError("Integer expected ! got " + stack_kinds[stacki_kinds++] + " (" +Pop() + ")"); return 0;}
 		
 		stacki_ints--;
 		return stack_ints[stacki_ints];
@@ -222,7 +223,7 @@ public class StackForth {
 		}
 		if (stack_kinds[stacki_kinds] == Forth.KindValue.Integer) {stacki_ints--;return "" + stack_ints[stacki_ints];}
 		if (stack_kinds[stacki_kinds] == Forth.KindValue.Float) {stacki_floats--;return "" + stack_floats[stacki_floats];}
-		Forth.LogError("String expected ! got " + stack_kinds[stacki_kinds] + " (" +Pop() + ")");
+		Forth.LogError("String expected ! got " + stack_kinds[stacki_kinds++] + " (" +Pop() + ")");
 		return "";
 	}
 	
@@ -235,12 +236,12 @@ public class StackForth {
 		stacki_kinds--;
 		if (stack_kinds[stacki_kinds] == Forth.KindValue.Float) {stacki_floats--;return stack_floats[stacki_floats];}
 		if (stack_kinds[stacki_kinds] == Forth.KindValue.Integer) {stacki_ints--;return stack_ints[stacki_ints];}
-		Forth.LogError("Float expected");
+		Forth.LogError("Float expected ! got " + stack_kinds[stacki_kinds++] + " (" +Pop() + ")");
 		return 0;
 	}
 	public bool PopBool() {
 		stacki_kinds--;
-		if (stack_kinds[stacki_kinds] != Forth.KindValue.Bool) Forth.LogError("bool expected !");
+		if (stack_kinds[stacki_kinds] != Forth.KindValue.Bool) {Forth.LogError("bool expected ! got " + stack_kinds[stacki_kinds++] + " (" +Pop() + ")"); return false;}
 		
 		stacki_bools--;
 		return stack_bools[stacki_bools];
@@ -267,14 +268,14 @@ public class StackForth {
 	
 	/// <summary>
 	/// i is an absolute position counted from the bottom. The slot in the typed array is the number
-	/// of values of the same kind below i. For example, with kinds [Integer, Bool, Integer],
-	/// item(2) reads stack_ints[1].
+	/// of values below i that live in the same array. For example, with kinds [Integer, Bool,
+	/// Integer], item(2) reads stack_ints[1].
 	/// </summary>
 	public Forth.Value item(int i) {
 		int d = 0;
 		var k = stack_kinds[i];
 		for(int j = 0;j<i;j++) {
-			if (stack_kinds[j] == k)d++;
+			if (getstack(stack_kinds[j]) == getstack(k))d++;
 		}
 		var valeur = new Forth.Value();
 		switch(getstack(k)) {

@@ -103,12 +103,13 @@ public class StatsScript : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The data is rebuilt only when missing or when the stats key changes. days[0] is today and
-	/// days[i] is i days ago, keyed by key_dayOfYear_year.
+	/// The data is rebuilt only when missing, when the stats key changes or when the day has
+	/// changed. days[0] is today and days[i] is i days ago, keyed by key_dayOfYear_year.
 	/// </summary>
 	public void init(string key)
 	{
-		if ((null == days) || (days.Length != 30) || (null == total) || (this.key != key))
+		if ((null == days) || (days.Length != 30) || (null == total) || (this.key != key)
+			|| (days[0].key != key + "_" + DateTime.Now.DayOfYear + "_" + DateTime.Now.Year))
 		{
 			updateScreen();
 			this.key = key;

@@ -9,6 +9,8 @@ public class bottomPub : MonoBehaviour {
 	
 	void Start () {
 		// Reads the Android display density through the Java bridge; this only works on Android.
+		if (Application.platform != RuntimePlatform.Android)
+			return;
 		AndroidJavaClass unityplayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		
 		AndroidJavaObject metrics = new AndroidJavaObject("android.util.DisplayMetrics");

@@ -33,6 +33,6 @@ public class clipPercent : MonoBehaviour {
 		v2 = gameObject.transform.InverseTransformPoint(v2);
 
 		// Clip range is center x, center y, width, height in panel-local units.
-		pannel.clipRange = new Vector4((v1.x+v2.x)/2,(v1.y+v2.y)/2,v2.x-v1.x,v2.y-v1.y);
+		pannel.clipRange = new Vector4((v1.x+v2.x)/2,(v1.y+v2.y)/2,v2.x-v1.x,v1.y-v2.y);
 	}
 }

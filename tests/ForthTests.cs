@@ -77,6 +77,7 @@ public class ForthTests {
 	[InlineData ("Branch", "int:3 int:4 int:-1 int:0 int:1 int:10")]
 	[InlineData ("RStack", "int:1 int:3 int:2 int:20 int:7")]
 	[InlineData ("Cards", "int:6 int:2 true true int:42")]
+	[InlineData ("NoNewline", "int:12 int:30")]
 	public void ScriptLeavesItsResults (string script, string expected)
 	{
 		run (script);
@@ -128,6 +129,11 @@ public class ForthTests {
 	[Theory]
 	[InlineData ("BadAdd", "int:1 true")]
 	[InlineData ("BadEq", "int:1 word:a")]
+	[InlineData ("BadInt", "int:1")]
+	[InlineData ("BadString", "int:1 §NULL")]
+	[InlineData ("NullGet", "???")]
+	[InlineData ("NullSet", "")]
+	[InlineData ("NullCall", "")]
 	[InlineData ("NoRStack", "int:-1")]
 	[InlineData ("BadCodePtr", "")]
 	public void ErrorPausesTheVmBeforeTheNextWord (string script, string expected)

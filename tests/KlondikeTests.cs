@@ -19,6 +19,15 @@ public class KlondikeTests {
 			Assert.True(t.lastCard.isFront());
 			Assert.Equal(i - 1, t.cards.FindAll(c => c.isBack()).Count);
 		}
+		// A shuffle may keep a card in its place: of twenty shuffles of two cards, some keep their order.
+		DeckScript two = Table.Pile("tableau2");
+		int kept = 0;
+		for (int i = 0; i < 20; i++) {
+			CardScript first = two.cards[0];
+			two.shuffle();
+			if (two.cards[0] == first) kept++;
+		}
+		Assert.InRange(kept, 1, 19);
 		Player.Do("tap Settings", "tap Moves", "tap Clock", "key Escape");
 		Assert.Contains("play flip", Player.Do("tap stock", "wait 1"));
 		Assert.Single(Table.Pile("waste").cards);

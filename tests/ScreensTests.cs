@@ -110,7 +110,7 @@ public class ScreensTests {
 		Assert.Contains("open URL", Player.Do("tap Privacy"));
 		Assert.Contains("news", Player.Do("tap News"));
 		Player.Do("tap About");
-		Assert.NotNull(Program.Find("about/about"));
+		Assert.True(Program.Find("about/about").transform.parent.GetComponent<UIPanel>().clipRange.w > 0);
 		Player.Do("quit");
 		Player.Restart();
 		Player.Do("wait 5", "tap Settings");
