@@ -127,11 +127,11 @@ public class Forth: MonoBehaviour
     string nextword(string filecontent, int position, out int new_position)
     {
         new_position = position;
-        int a;
+        int loopStart;
         do
         {
             // Looking for the next space
-            a = position;
+            loopStart = position;
 
             // Looking for the next head of line
             if (position < filecontent.Length)
@@ -149,7 +149,7 @@ public class Forth: MonoBehaviour
             {
             }
         }
-        while (a != position);
+        while (loopStart != position);
         // Nothing to read, dude
         if (position >= filecontent.Length)
             return null;
@@ -180,7 +180,7 @@ public class Forth: MonoBehaviour
         }
         else
         {
-            string res = (filecontent).Substring(position, (new_position - position));
+            string res = filecontent.Substring(position, new_position - position);
             // Skips the single delimiter that ended the token; any further blanks are skipped by
             // the next call.
             new_position = new_position + 1;
@@ -190,9 +190,9 @@ public class Forth: MonoBehaviour
 
     string nextword()
     {
-        int a = 0;
-        string res = nextword(filecontent, pos0, out a);
-        pos0 = a;
+        int new_position = 0;
+        string res = nextword(filecontent, pos0, out new_position);
+        pos0 = new_position;
         return res;
     }
 
@@ -207,9 +207,9 @@ public class Forth: MonoBehaviour
     {
         if (memoryCount + 1 >= memory.Length)
         {
-            var nm = new Value[memoryCount * 2];
-            memory.CopyTo(nm, 0);
-            memory = nm;
+            var newmemory = new Value[memoryCount * 2];
+            memory.CopyTo(newmemory, 0);
+            memory = newmemory;
         }
     }
     // ================================================================
@@ -227,13 +227,13 @@ public class Forth: MonoBehaviour
         filecontent = string.Empty;
         // Files are concatenated in list order into one source text, so later files can use words
         // defined in earlier ones. A missing resource is logged and skipped.
-        foreach (string s in filenames)
+        foreach (string filename in filenames)
         {
             try
             {
-                string str = ((TextAsset)Resources.Load(s, typeof(TextAsset))).text;
-                Debug.Log("FICHIER CONTIENT : "+str);
-                filecontent += str;
+                string fileText = ((TextAsset)Resources.Load(filename, typeof(TextAsset))).text;
+                Debug.Log("FICHIER CONTIENT : "+fileText);
+                filecontent += fileText;
             }
             catch (NullReferenceException e)
             {
@@ -428,8 +428,8 @@ public class Forth: MonoBehaviour
                 break;
             case KindValue.INSTR_CAST_VECTOR3:
                 {
-                    float a = s.PopFloat();
-                    Vector3 v = new Vector3(a, a, a);
+                    float scalar = s.PopFloat();
+                    Vector3 v = new Vector3(scalar, scalar, scalar);
                     s.Push(new Value(v));
                     break;
                 }
@@ -445,8 +445,8 @@ public class Forth: MonoBehaviour
                 }
             case KindValue.INSTR_CAST_VECTOR2:
                 {
-                    float a = s.PopFloat();
-                    Vector2 v = new Vector2(a, a);
+                    float scalar = s.PopFloat();
+                    Vector2 v = new Vector2(scalar, scalar);
                     s.Push(new Value(v));
                     break;
                 }
@@ -550,8 +550,8 @@ public class Forth: MonoBehaviour
                 }
             case KindValue.INSTR_UNITY_FINDBYNAME:
                 {
-                    string cd = s.PopString();
-                    s.PushGameObject(GameObject.Find(cd));
+                    string name = s.PopString();
+                    s.PushGameObject(GameObject.Find(name));
                     break;
                 }
 
@@ -560,10 +560,10 @@ public class Forth: MonoBehaviour
                 break;
             case KindValue.INSTR_UNITY_GETCOMPONENT:
                 {
-                    string sb = s.PopString();
+                    string typeName = s.PopString();
 
-                    var gb = s.PopGameObject();
-                    s.PushGameObject(((GameObject)gb).GetComponent(sb));
+                    var owner = s.PopGameObject();
+                    s.PushGameObject(((GameObject)owner).GetComponent(typeName));
                     break;
                 }
             case KindValue.INSTR_MOD:
@@ -703,9 +703,9 @@ public class Forth: MonoBehaviour
             case KindValue.INSTR_DECLARE:
                 {
                     // The script pushes the address first, then the name.
-                    string st = s.PopString();
+                    string name = s.PopString();
                     int addr = s.PopInteger();
-                    addPrimitive(st, addr);
+                    addPrimitive(name, addr);
                     break;
                 }
             case KindValue.INSTR_DEBUG_BREAK:
@@ -799,8 +799,7 @@ public class Forth: MonoBehaviour
                             memory[i].u = s.PopGameObject();
                             break;
                         default:
-                            Value v = s.Pop();
-                            memory[i] = v;
+                            memory[i] = s.Pop();
                             break;
                     }
                     break;
@@ -1147,11 +1146,11 @@ public class Forth: MonoBehaviour
                 }
             case KindValue.PluginPrimitive:
                 {
-                    int n = thismemory[index].plugin;
+                    int packed = thismemory[index].plugin;
 
                     // Reverses the packing done in the Value constructor: 2007 runs function 7 of
                     // plugins[2].
-                    plugins[n / 1000].ApplyFunction(n % 1000, this);
+                    plugins[packed / 1000].ApplyFunction(packed % 1000, this);
                     break;
                 }
             default:
@@ -1179,8 +1178,8 @@ public class Forth: MonoBehaviour
                 break;
             case KindValue.Primitive:
                 {
-                    Primitive a = thismemory[index].p;
-                    if (!a.compile)
+                    Primitive word = thismemory[index].p;
+                    if (!word.compile)
                     {
                         testMemorySize();
                         memory[memoryCount++] = thismemory[index];
@@ -1210,8 +1209,8 @@ public class Forth: MonoBehaviour
             code_ptr = memoryCount + 1;
             return;
         }
-        Value[] m = new Value[] { new Value(this, w) };
-        executeParsed(m, 0);
+        Value[] parsed = new Value[] { new Value(this, w) };
+        executeParsed(parsed, 0);
     }
 
     public struct Primitive
@@ -1247,10 +1246,10 @@ public class Forth: MonoBehaviour
 
         static public Primitive byname(string s)
         {
-            for (PrimitiveLinkedList m = last; m != null; m = m.dad)
-                if (m.name == s)
+            for (PrimitiveLinkedList node = last; node != null; node = node.dad)
+                if (node.name == s)
                 {
-                    return m.p;
+                    return node.p;
                 }
 
             // An addr of -1 means not found; callers test for it.
@@ -1271,10 +1270,10 @@ public class Forth: MonoBehaviour
         /// </summary>
         static public string funName(int addr)
         {
-            for (PrimitiveLinkedList m = last; m != null; m = m.dad)
+            for (PrimitiveLinkedList node = last; node != null; node = node.dad)
             {
-                if (m.p.addr <= addr)
-                    return m.name;
+                if (node.p.addr <= addr)
+                    return node.name;
             }
             return null;
         }
@@ -1625,10 +1624,10 @@ public class Forth: MonoBehaviour
                 string[] parts = n.Split("::".ToCharArray());
                 if (parts.Length == 3)
                 {
-                    int m = 0;
-                    // m counts every plugin in the list, not just those whose namespace matches,
-                    // so m is the plugin's position in vm.plugins, which is the slot execute
-                    // indexes with n / 1000.
+                    int pluginSlot = 0;
+                    // pluginSlot counts every plugin in the list, not just those whose namespace
+                    // matches, so pluginSlot is the plugin's position in vm.plugins, which is the
+                    // slot execute indexes with packed / 1000.
                     foreach (ForthPlugin p in vm.plugins)
                     {
                         if (p.GetNamespace() == parts[0])
@@ -1644,20 +1643,20 @@ public class Forth: MonoBehaviour
                                 // and unpacked by / 1000 and % 1000 in execute; for example slot
                                 // 2, function 7 gives 2007. A plugin with 1000 or more functions
                                 // would collide with the next slot.
-                                plugin = m * 1000 + index;
+                                plugin = pluginSlot * 1000 + index;
 
                                 return;
                             }
                         }
-                        m++;
+                        pluginSlot++;
                     }
                 }
                 // Defined words are searched only after all built-in opcode names, so a script
                 // word named like an opcode ("DUP", "+") can never be reached by name.
-                Primitive b = PrimitiveLinkedList.byname(n);
-                if (b.addr != -1)
+                Primitive word = PrimitiveLinkedList.byname(n);
+                if (word.addr != -1)
                 {
-                    arg = b;
+                    arg = word;
                     this.kind = KindValue.Primitive;
                 }
                 else
@@ -1670,12 +1669,12 @@ public class Forth: MonoBehaviour
                     }
                     else
                     {
-                        string tmp = string.Empty;
-                        foreach (char _c in n.ToCharArray())
+                        string charCodes = string.Empty;
+                        foreach (char c in n.ToCharArray())
                         {
-                            tmp += ", " + (int)_c;
+                            charCodes += ", " + (int)c;
                         }
-                        LogWarn("Fonction --" + n + "-- inconue (" + tmp + ")");
+                        LogWarn("Fonction --" + n + "-- inconue (" + charCodes + ")");
                     }
 
                     arg = n;
@@ -1757,11 +1756,11 @@ public class Forth: MonoBehaviour
                 if (this.kind == KindValue.Float)
                     return (float)arg * Vector3.one;
                 else if (this.kind == KindValue.Integer)
-                    return (float)(int)arg * Vector3.one;
+                    return (int)arg * Vector3.one;
                 else if (this.kind == KindValue.K_Vector3)
                     return (UnityEngine.Vector3)arg;
                 else if (this.kind == KindValue.K_Vector2)
-                    return (Vector3)((UnityEngine.Vector2)arg);
+                    return (UnityEngine.Vector2)arg;
                 Forth.LogError("vector3 expected, got " + this.ToString());
                 return Vector3.zero;
             }
@@ -1773,9 +1772,9 @@ public class Forth: MonoBehaviour
                 if (this.kind == KindValue.Float)
                     return (float)arg * Vector2.one;
                 else if (this.kind == KindValue.Integer)
-                    return (float)(int)arg * Vector2.one;
+                    return (int)arg * Vector2.one;
                 else if (this.kind == KindValue.K_Vector3)
-                    return (UnityEngine.Vector2)((UnityEngine.Vector3)arg);
+                    return (UnityEngine.Vector3)arg;
                 else if (this.kind == KindValue.K_Vector2)
                     return (UnityEngine.Vector2)arg;
                 Forth.LogError("vector2 expected, got " + this.ToString());

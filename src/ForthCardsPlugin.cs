@@ -61,63 +61,63 @@ public class ForthCardsPlugin : ForthPlugin {
 				if (!(deck is DeckScript) || !(card is CardScript)) {
 					Debug.Log("deck=" + deck + "card=" + card);
 				}
-				var a = (DeckScript)deck;
-				a.addNewCard((CardScript)card);
+				var pile = (DeckScript)deck;
+				pile.addNewCard((CardScript)card);
 				break;
 			}
 			
 			
 			case F.LastCard : {
 				UnityEngine.Object deck = vm.s.PopGameObject();
-				var a = (DeckScript)deck;
-				vm.s.PushObject(a.lastCard);
+				var pile = (DeckScript)deck;
+				vm.s.PushObject(pile.lastCard);
 				break;
 			}
 			
 			
 			case F.DeckAlign : {
 				UnityEngine.Object deck = vm.s.PopGameObject();
-				var a = (DeckScript)deck;
-				a.align();
+				var pile = (DeckScript)deck;
+				pile.align();
 				break;
 				}
 			
 			
 			case F.FirstCard : {
 				UnityEngine.Object deck = vm.s.PopGameObject();
-				var a = (DeckScript)deck;
-				vm.s.PushObject(a.firstCard);
+				var pile = (DeckScript)deck;
+				vm.s.PushObject(pile.firstCard);
 				break;
 				}
 			
 			case F.CardIsBlack : {
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var a = (CardScript)c;
-				vm.s.PushBool(a.isBlack());
+				var card = (CardScript)c;
+				vm.s.PushBool(card.isBlack());
 				break;
 				}
 			
 			case F.CardValue:
 			{
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var a = (CardScript)c;
-				vm.s.PushInteger(a.v);
+				var card = (CardScript)c;
+				vm.s.PushInteger(card.v);
 				break;
 				}
 			
 			case F.CardColor:
 			{
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var a = (CardScript)c;
-				vm.s.PushInteger(((int)a.color));
+				var card = (CardScript)c;
+				vm.s.PushInteger(card.color);
 				break;
 				}
 			
 			case F.IsEmpty:
 			{
-				UnityEngine.Object c = vm.s.PopGameObject();
-				var a = (DeckScript)c;
-				vm.s.PushBool(a.isEmpty);
+				UnityEngine.Object deck = vm.s.PopGameObject();
+				var pile = (DeckScript)deck;
+				vm.s.PushBool(pile.isEmpty);
 				break;
 				}
 			
@@ -126,9 +126,9 @@ public class ForthCardsPlugin : ForthPlugin {
 				// The index is on top and the deck is below it. The index counts into the deck's
 				// own card list.
 				int index = vm.s.PopInteger();
-				UnityEngine.Object c = vm.s.PopGameObject();
-				var a = (DeckScript)c;
-				vm.s.PushGameObject(a.cards[index]);
+				UnityEngine.Object deck = vm.s.PopGameObject();
+				var pile = (DeckScript)deck;
+				vm.s.PushGameObject(pile.cards[index]);
 				break;
 				}
 			
@@ -137,31 +137,31 @@ public class ForthCardsPlugin : ForthPlugin {
 				// The card is on top and the flag is pushed before it, so the script writes "flag
 				// card SetShow".
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var s = vm.s.PopBool();
-				var o = (CardScript)c;
-				o.show = s;
+				var show = vm.s.PopBool();
+				var card = (CardScript)c;
+				card.show = show;
 				break;
 				}
 				case F.SetGris:
 			{
 				UnityEngine.Object c = vm.s.PopGameObject();
 				var gris = vm.s.PopBool();
-				var o = (CardScript)c;
-				o.grise = gris;
+				var card = (CardScript)c;
+				card.grise = gris;
 				break;
 				}
 			case F.GetShow:
 			{
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var o = (CardScript)c;
-				vm.s.PushBool(o.show);
+				var card = (CardScript)c;
+				vm.s.PushBool(card.show);
 				break;
 				}
 			case F.GetGris:
 			{
 				UnityEngine.Object c = vm.s.PopGameObject();
-				var o = (CardScript)c;
-				vm.s.PushBool(o.grise);
+				var card = (CardScript)c;
+				vm.s.PushBool(card.grise);
 				break;
 				}
 			case F.SetNDecks:

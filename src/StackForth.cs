@@ -135,10 +135,10 @@ public class StackForth {
 		stacki_kinds++;
 		stack_bools[stacki_bools++] = b;
 	}
-	public void PushFloat(float b) {
+	public void PushFloat(float f) {
 		stack_kinds[stacki_kinds] = Forth.KindValue.Float;
 		stacki_kinds++;
-		stack_floats[stacki_floats++] = b;
+		stack_floats[stacki_floats++] = f;
 	}
 	public void PushString(string s) {
 		stack_kinds[stacki_kinds] = Forth.KindValue.Word;
@@ -272,20 +272,20 @@ public class StackForth {
 	/// Integer], item(2) reads stack_ints[1].
 	/// </summary>
 	public Forth.Value item(int i) {
-		int d = 0;
+		int slot = 0;
 		var k = stack_kinds[i];
 		for(int j = 0;j<i;j++) {
-			if (getstack(stack_kinds[j]) == getstack(k))d++;
+			if (getstack(stack_kinds[j]) == getstack(k))slot++;
 		}
 		var valeur = new Forth.Value();
 		switch(getstack(k)) {
-			case stacks.B : valeur.b = stack_bools[d];break;
-			case stacks.F : valeur.f = stack_floats[d];break;
-			case stacks.I : valeur.i = stack_ints[d];break;
-			case stacks.O : valeur.ob = stack_object[d];break;
-			case stacks.U : valeur.u = stack_unity[d];break;
-			case stacks.W : valeur.w = stack_strings[d]; break;
-			case stacks.D : return stack[d];
+			case stacks.B : valeur.b = stack_bools[slot];break;
+			case stacks.F : valeur.f = stack_floats[slot];break;
+			case stacks.I : valeur.i = stack_ints[slot];break;
+			case stacks.O : valeur.ob = stack_object[slot];break;
+			case stacks.U : valeur.u = stack_unity[slot];break;
+			case stacks.W : valeur.w = stack_strings[slot]; break;
+			case stacks.D : return stack[slot];
 		}
 		return valeur;
 	}
