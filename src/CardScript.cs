@@ -4,7 +4,7 @@ using UnityEngine;
 
 [ExecuteInEditMode]
 public class textCollide : MonoBehaviour {
-	BoxCollider b;
+	BoxCollider box;
 	UILabel lbl;
 	// Use this for initialization
 	void Start () {
@@ -13,25 +13,25 @@ public class textCollide : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if (b==null) b = GetComponent<BoxCollider>();
+		if (box==null) box = GetComponent<BoxCollider>();
 		if (lbl==null) lbl = GetComponent<UILabel>();
 		// Height counts the label's lines plus two spare lines, scaled by the label's Y scale;
 		// width is the label's own relative size. Runs every frame, also in the editor, so the box
 		// keeps up with text edits.
-		b.size = new Vector2(lbl.relativeSize.x, (lbl.processedText.Split("\n".ToCharArray()).Length + 2)*lbl.transform.localScale.y);
+		box.size = new Vector2(lbl.relativeSize.x, (lbl.processedText.Split("\n".ToCharArray()).Length + 2)*lbl.transform.localScale.y);
 		// Starts the box with its corner at the pivot; the next four steps recentre or mirror it
 		// per axis so it covers the text for any pivot.
-		b.center = b.size / 2;
-		if (lbl.pivot == UIWidget.Pivot.Center || lbl.pivot == UIWidget.Pivot.Top || lbl.pivot == UIWidget.Pivot.Bottom) b.center = new Vector2(0, b.center.y);
-		if (lbl.pivot == UIWidget.Pivot.Center || lbl.pivot == UIWidget.Pivot.Left || lbl.pivot == UIWidget.Pivot.Right) b.center = new Vector2(b.center.x,0);
+		box.center = box.size / 2;
+		if (lbl.pivot == UIWidget.Pivot.Center || lbl.pivot == UIWidget.Pivot.Top || lbl.pivot == UIWidget.Pivot.Bottom) box.center = new Vector2(0, box.center.y);
+		if (lbl.pivot == UIWidget.Pivot.Center || lbl.pivot == UIWidget.Pivot.Left || lbl.pivot == UIWidget.Pivot.Right) box.center = new Vector2(box.center.x,0);
 		// Any pivot not on the left edge grows leftward, so X is mirrored.
-		if (!(lbl.pivot==UIWidget.Pivot.Left || lbl.pivot == UIWidget.Pivot.BottomLeft || lbl.pivot == UIWidget.Pivot.TopLeft)) b.center = new Vector2(-b.center.x, b.center.y);
+		if (!(lbl.pivot==UIWidget.Pivot.Left || lbl.pivot == UIWidget.Pivot.BottomLeft || lbl.pivot == UIWidget.Pivot.TopLeft)) box.center = new Vector2(-box.center.x, box.center.y);
 		// Any pivot not on the bottom edge grows downward, so Y is mirrored.
-		if (!(lbl.pivot==UIWidget.Pivot.Bottom || lbl.pivot == UIWidget.Pivot.BottomLeft || lbl.pivot == UIWidget.Pivot.BottomRight)) b.center = new Vector2(b.center.x, -b.center.y);
+		if (!(lbl.pivot==UIWidget.Pivot.Bottom || lbl.pivot == UIWidget.Pivot.BottomLeft || lbl.pivot == UIWidget.Pivot.BottomRight)) box.center = new Vector2(box.center.x, -box.center.y);
 		lbl.maxLineCount = 100000;
 		// Line height follows the collider height, plus one to keep it above zero after
 		// truncation.
-		lbl.lineHeight = (int)(b.size.y)+1;
+		lbl.lineHeight = (int)(box.size.y)+1;
 	}
 }
 
@@ -231,12 +231,12 @@ public class CardScript : MonoBehaviour {
 			Debug.LogError("WARNING : le prefab de cartes a un UIPannel et c'est pas normal...");
 	}
 
-	int n = 0;
+	int updateCount = 0;
 	Vector3 exScale;
 	Vector3 normalScale;
 	public Vector3 currentPos;
 	void Update () {
-		n++;
+		updateCount++;
 		// The scale counts as the card's resting scale only once it has stayed the same for two
 		// frames in a row, so the squashed scale of a flip is never taken as normal.
 		if (exScale == transform.localScale) {
@@ -325,16 +325,16 @@ public class CardScript : MonoBehaviour {
 		if (!allowTouch) return;
 		float dX = target_position.x - transform.localPosition.x;
 		float dY = target_position.y - transform.localPosition.y;
-		float d = dX * dX + dY * dY;
+		float sqrDist = dX * dX + dY * dY;
 		// Ignores taps while the card is still more than about 6 units (squared distance 40) from
 		// its target.
-		if (d > 40) return;
+		if (sqrDist > 40) return;
 		// Keeps the starting deck, since autoMove may change deck; both the old and the new pile
 		// are then aligned.
-		DeckScript dck = deck;
+		DeckScript startDeck = deck;
 		if (deck != null) {
 			if (deck.autoMove(this)) {
-				dck.align();
+				startDeck.align();
 				deck.align();
 				deck.save ();
 			} else {

@@ -289,8 +289,8 @@ public abstract class DeckScript : MonoBehaviour {
 	}
 
 	public void alignBottom(DeckScript d){
-		Vector2 p = Camera.main.ViewportToWorldPoint(Vector3.zero);
-		d.transform.position = new Vector3(d.transform.position.x, p.y, d.transform.position.z);
+		Vector2 bottomLeft = Camera.main.ViewportToWorldPoint(Vector3.zero);
+		d.transform.position = new Vector3(d.transform.position.x, bottomLeft.y, d.transform.position.z);
 		d.transform.localPosition = new Vector3(d.transform.localPosition.x, d.transform.localPosition.y + 1, d.transform.localPosition.z);
 		d.align ();
 	}

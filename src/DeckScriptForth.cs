@@ -99,7 +99,7 @@ public class DeckScriptForth : DeckScript {
 	/// stretches this pile's box collider out to that point.
 	/// </summary>
 	bool test (CardScript c, Vector3 pt, bool setCollider) {
-		Vector3 tmp = c.transform.localPosition;
+		Vector3 realPosition = c.transform.localPosition;
 		// The card is moved to its target for a moment, with z at zero, so the point is measured
 		// where the card will end up. Its real position is put back right after.
 		c.transform.localPosition = new Vector3 (
@@ -108,17 +108,17 @@ public class DeckScriptForth : DeckScript {
 			0f
 		);
 		Vector3 p = c.transform.TransformPoint (pt);
-		c.transform.localPosition = tmp;
+		c.transform.localPosition = realPosition;
 
-		Vector3 up1 = c.transform.TransformDirection(new Vector3(0f, 0f, -1f));
-		RaycastHit[] hits = Physics.RaycastAll (p, up1);
+		Vector3 backDir = c.transform.TransformDirection(new Vector3(0f, 0f, -1f));
+		RaycastHit[] hitsBack = Physics.RaycastAll (p, backDir);
 
-		Vector3 up2 = c.transform.TransformDirection(new Vector3(0f, 0f, 1f));
-		RaycastHit[] hits1 = Physics.RaycastAll (p, up2);
+		Vector3 forwardDir = c.transform.TransformDirection(new Vector3(0f, 0f, 1f));
+		RaycastHit[] hitsForward = Physics.RaycastAll (p, forwardDir);
 
-		RaycastHit[][] hitts = {hits, hits1};
+		RaycastHit[][] allHits = {hitsBack, hitsForward};
 
-		foreach (RaycastHit[] hiss in hitts) foreach (RaycastHit hit in hiss) {
+		foreach (RaycastHit[] hitList in allHits) foreach (RaycastHit hit in hitList) {
 			if( hit.collider.gameObject!=gameObject  &&  hit.collider.gameObject.GetComponent<CardScript>()==null ) {
 				return false;
 			}
@@ -132,32 +132,32 @@ public class DeckScriptForth : DeckScript {
 
 		if (setCollider) {
 			BoxCollider box = GetComponent<Collider>() as BoxCollider;
-			Vector3 p1;
+			Vector3 localPoint;
 			
-			p1 = Camera.main.ViewportToWorldPoint (coords);
-			p1 = this.transform.InverseTransformPoint(p1);
+			localPoint = Camera.main.ViewportToWorldPoint (coords);
+			localPoint = this.transform.InverseTransformPoint(localPoint);
 
 			float z = 0.1f;
 			
 			if (alignedTop) {
 				UISprite ui = GetComponentInChildren<UISprite>();
-				Vector3 p2 = ui.transform.localScale;
-				box.size = new Vector3 (p1.x*2, p1.y+p2.y, z);
-				box.center = new Vector3 (0, -p1.y / 2f + p2.y/2f, 0);
+				Vector3 spriteScale = ui.transform.localScale;
+				box.size = new Vector3 (localPoint.x*2, localPoint.y+spriteScale.y, z);
+				box.center = new Vector3 (0, -localPoint.y / 2f + spriteScale.y/2f, 0);
 
 			} else if (alignedBottom) {
-				box.size = new Vector3 (p1.x*2, -p1.y, z);
+				box.size = new Vector3 (localPoint.x*2, -localPoint.y, z);
 				box.center = new Vector3 (0, -box.size.y / 2f, 0);
 			} else if (alignedLeft) {
 				UISprite ui = GetComponentInChildren<UISprite>();
-				Vector3 p2 = ui.transform.localScale;
-				box.size = new Vector3 (-p1.x + p2.x/2f, -p1.y, z);
-				box.center = new Vector3 (p1.x / 2f + p2.x/4f, -box.size.y / 2f, 0);
+				Vector3 spriteScale = ui.transform.localScale;
+				box.size = new Vector3 (-localPoint.x + spriteScale.x/2f, -localPoint.y, z);
+				box.center = new Vector3 (localPoint.x / 2f + spriteScale.x/4f, -box.size.y / 2f, 0);
 			} else if (alignedRight) {
 				UISprite ui = GetComponentInChildren<UISprite>();
-				Vector3 p2 = ui.transform.localScale;
-				box.size = new Vector3 (p1.x+p2.x/2f, -p1.y, z);
-				box.center = new Vector3 (p1.x / 2f - p2.x/4f, -box.size.y / 2f, 0);
+				Vector3 spriteScale = ui.transform.localScale;
+				box.size = new Vector3 (localPoint.x+spriteScale.x/2f, -localPoint.y, z);
+				box.center = new Vector3 (localPoint.x / 2f - spriteScale.x/4f, -box.size.y / 2f, 0);
 			}
 		}
 		
@@ -166,19 +166,19 @@ public class DeckScriptForth : DeckScript {
 
 	bool alignBottom (float dx, float dy, bool force) {
 		Vector3 p = this.transform.localPosition;
-		Vector3 p3 = new Vector3 (p.x, p.y, p.z);
+		Vector3 nextPos = new Vector3 (p.x, p.y, p.z);
 
 		float z = initZ;
 
 		CardScript last = null;
 		foreach (CardScript c in cards) {
 			last = c;
-			c.target_position = new Vector3 (p3.x, p3.y, z);
+			c.target_position = new Vector3 (nextPos.x, nextPos.y, z);
 			if (c.isBack()) {
 				// A face-down card moves the next card only two thirds of the step.
-				p3 = new Vector3 (p3.x + dx, p3.y + dy*2f/3f, p3.z);
+				nextPos = new Vector3 (nextPos.x + dx, nextPos.y + dy*2f/3f, nextPos.z);
 			} else {
-				p3 = new Vector3 (p3.x + dx, p3.y + dy, p3.z);
+				nextPos = new Vector3 (nextPos.x + dx, nextPos.y + dy, nextPos.z);
 			}
 			// Each step grows by 2%, so later cards fan out a little more.
 			dx *= 1.02f;
@@ -227,7 +227,7 @@ public class DeckScriptForth : DeckScript {
 	public void alignDichotomie () {
 		nalign = global_nalign++;
 		// Saves limite and puts it back at the end.
-		float l = limite;
+		float savedLimite = limite;
 		
 		UISprite ui = GetComponentInChildren<UISprite>();
 		if( collidlike ) {
@@ -235,21 +235,21 @@ public class DeckScriptForth : DeckScript {
 		}
 		
 		if (ui!=null) {
-			Vector3 v = ui.transform.localScale;
+			Vector3 spriteScale = ui.transform.localScale;
 			BoxCollider box = GetComponent<Collider>() as BoxCollider;
 			if (cards.Count == 0) {
-				box.size = new Vector3 (v.x, v.y, 1f);
+				box.size = new Vector3 (spriteScale.x, spriteScale.y, 1f);
 				box.center = new Vector3 (0, -box.size.y / 2f, 0);
 			}
 			
 			if (alignedLeft) {
-				alignBottom (-v.x / 2f, 0f, 0, 0, 0.1f);
+				alignBottom (-spriteScale.x / 2f, 0f, 0, 0, 0.1f);
 			} else if (alignedRight) {
-				alignBottom (v.x / 2f, 0f, 0, 0, 0.1f);				
+				alignBottom (spriteScale.x / 2f, 0f, 0, 0, 0.1f);				
 			} else if (alignedBottom) {
-				alignBottom (0f, 0f, -v.y/2, 0, 0.1f);
+				alignBottom (0f, 0f, -spriteScale.y/2, 0, 0.1f);
 			} else if (alignedTop) {
-				alignBottom (0f, 0f, v.y/2, 0, 0.1f);
+				alignBottom (0f, 0f, spriteScale.y/2, 0, 0.1f);
 			}
 			toAlign = false;			
 		} else {
@@ -262,7 +262,7 @@ public class DeckScriptForth : DeckScript {
 		foreach (CardScript c in cards) {
 			c.superZ ();
 		}
-		limite = l;				
+		limite = savedLimite;				
 	}
 	
 	public override void align () {
@@ -289,11 +289,11 @@ public class DeckScriptForth : DeckScript {
 		if (canPopAdresse != 0) {
 			f.startCall (canPopAdresse);
 			f.addCallParam (c);
-			bool b = f.forthCallBool ();
+			bool result = f.forthCallBool ();
 			
 			if (debug)
-				Debug.Log (name+".canPop("+c.name+") = "+b);
-			return b;
+				Debug.Log (name+".canPop("+c.name+") = "+result);
+			return result;
 		}
 		return false;
 	}
@@ -322,11 +322,11 @@ public class DeckScriptForth : DeckScript {
 		if (cancanStartDragAdresse != 0) {
 			f.startCall (cancanStartDragAdresse);
 			f.addCallParam (c);
-			bool b = f.forthCallBool ();
+			bool result = f.forthCallBool ();
 			
 			if (debug)
-				Debug.Log (name+".canStartDrag("+c.name+") = "+b);
-			return b;
+				Debug.Log (name+".canStartDrag("+c.name+") = "+result);
+			return result;
 		}
 		// With no drag routine set, a card can be dragged whenever it can be popped.
 		return canPop (c);
@@ -335,10 +335,10 @@ public class DeckScriptForth : DeckScript {
 	public override bool isEnded () {
 		if (isEndedAdresse != 0) {
 			f.startCall (isEndedAdresse);
-			bool b = f.forthCallBool ();
+			bool result = f.forthCallBool ();
 			if (debug)
-				Debug.Log (name+".isEnded() = "+b);
-			return b;
+				Debug.Log (name+".isEnded() = "+result);
+			return result;
 		}
 		// With no routine set, the pile counts as finished once it is empty.
 		return isEmpty;
@@ -353,7 +353,7 @@ public class DeckScriptForth : DeckScript {
 
 	private float width;
 	public int UpdateAdresse;
-	private int w;
+	private int reenableCountdown;
 	
 	public override void Update () {
 		base.Update ();
@@ -363,7 +363,7 @@ public class DeckScriptForth : DeckScript {
 			toAlign = false;
 		}
 
-		w--;
+		reenableCountdown--;
 		
 		// When the width changes, the colliders are turned off while the layout settles. They come
 		// back four frames later, followed by one more alignment. Touch must be allowed for this
@@ -375,8 +375,8 @@ public class DeckScriptForth : DeckScript {
 			foreach (CardScript c in this.cards) {
 				c.GetComponent<Collider>().enabled = false;
 			}
-			w = 4;
-		} else if (!GetComponent<Collider>().enabled && w == 0) {
+			reenableCountdown = 4;
+		} else if (!GetComponent<Collider>().enabled && reenableCountdown == 0) {
 			GetComponent<Collider>().enabled = true;
 			foreach (CardScript c in this.cards) {
 				c.GetComponent<Collider>().enabled = true;

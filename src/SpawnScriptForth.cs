@@ -17,7 +17,7 @@ public class SpawnScriptForth : SpawnScriptBase {
 	public UILabel goal; //label of goal and the howto
 	public UILabel howtoplay;
 	bool updatedFirst = false;
-	int n = 0;
+	int updateCount = 0;
 	public override string getName() {
 		return this.gameName;
 	}
@@ -147,7 +147,7 @@ public class SpawnScriptForth : SpawnScriptBase {
 		// No win check runs during the deal or before UpdateFst has finished.
 		if (distribuee == false) return;
 		if (updatedFirst == false) return;
-		n++;
+		updateCount++;
 		// After a win, the win branch must not run again every frame.
 		if (animStarted)return;
 		bool won = true;
@@ -171,8 +171,8 @@ public class SpawnScriptForth : SpawnScriptBase {
 			buttons.SetActive(false);
 			scoreObject.SetActive(false);
 			UISlicedSprite[] sprites = goodJob.GetComponentsInChildren<UISlicedSprite>();
-			foreach (UISlicedSprite i in sprites) {
-				if (i.GetComponent<AlphaScript>() != null)i.alpha = 0;
+			foreach (UISlicedSprite sprite in sprites) {
+				if (sprite.GetComponent<AlphaScript>() != null)sprite.alpha = 0;
 			}
 			UILabel[] labels = goodJob.GetComponentsInChildren<UILabel>();
 			foreach(UILabel lbl in labels) {
@@ -181,8 +181,8 @@ public class SpawnScriptForth : SpawnScriptBase {
 			CardScript.allowTouch = false;
 			animStarted = true;
 			if (PluginScript.Instance != null)PluginScript.Instance.track(getName()+"/Won");
-			float time2 = Time.time - startTime;
-			if (statsscript != null)statsscript.endGame(getName(),time2,number_moves);
+			float elapsed = Time.time - startTime;
+			if (statsscript != null)statsscript.endGame(getName(),elapsed,number_moves);
 			// Clears the in-progress flag, so the next launch deals a new game instead of
 			// restoring the won one.
 			PlayerPrefs.SetInt(getName()+"EnCours",0);
@@ -193,9 +193,9 @@ public class SpawnScriptForth : SpawnScriptBase {
 			int NGameDone = 1 + PlayerPrefs.GetInt("NGameDone");
 			Debug.Log("NGameDone = " + NGameDone);
 			if (PluginScript.Instance != null) {
-				var name1 ="com.renrivan.game.SolitaireCollection.WinGame" + getName();
-				Debug.LogWarning("achievment : " + name1);
-				PluginScript.Instance.submitAchievement(name1);
+				var achievement ="com.renrivan.game.SolitaireCollection.WinGame" + getName();
+				Debug.LogWarning("achievment : " + achievement);
+				PluginScript.Instance.submitAchievement(achievement);
 				PluginScript.Instance.submitScore("com.renrivan.game.SolitaireCollection.Leaderboard2",NGameDone);
 			}
 			else {
