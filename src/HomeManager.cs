@@ -140,12 +140,12 @@ public class HomeManager : MonoBehaviour
 			PluginScript.Instance.track("Share");
 			PluginScript.Instance.submitAchievement("com.renrivan.game.SolitaireCollection.Share");
 		}
-		string text = TextManager.translate["app_name"];
-		string text2 = TextManager.translate["Share"];
-		text2 = text2.Replace("%1s", text);
-		text2 = text2.Replace("%2s", "http://share.example/app");
-		Debug.Log("str=" + text2);
-		PluginScript.Instance.share(text2, TextManager.translate["share_title"].Replace("%1$s", text), TextManager.translate["share_subject"].Replace("%1$s", text), "http://share.example/app");
+		string appName = TextManager.translate["app_name"];
+		string message = TextManager.translate["Share"];
+		message = message.Replace("%1s", appName);
+		message = message.Replace("%2s", "http://share.example/app");
+		Debug.Log("str=" + message);
+		PluginScript.Instance.share(message, TextManager.translate["share_title"].Replace("%1$s", appName), TextManager.translate["share_subject"].Replace("%1$s", appName), "http://share.example/app");
 	}
 
 	private void newsLetter()
@@ -153,9 +153,9 @@ public class HomeManager : MonoBehaviour
 		string pName = PluginScript.Instance.getPName();
 		// The source parameter is the last segment of the package name, for example
 		// "SolitaireCollection" from "com.renrivan.game.SolitaireCollection".
-		string text = "http://m.gamestudio.example/redir.aspx?quid=nl&os=Android&source=" + pName.Substring(pName.LastIndexOf(".") + 1);
-		Debug.Log("URL=" + text);
-		Application.OpenURL(text);
+		string url = "http://m.gamestudio.example/redir.aspx?quid=nl&os=Android&source=" + pName.Substring(pName.LastIndexOf(".") + 1);
+		Debug.Log("URL=" + url);
+		Application.OpenURL(url);
 	}
 
 	public void facebook()
@@ -258,15 +258,13 @@ public class HomeManager : MonoBehaviour
 			PluginScript.Instance.showPromo();
 			HomeManager.promo = true;
 		}
-		GameObject[] array = GameObject.FindGameObjectsWithTag("bgPicker");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		GameObject[] bgPickers = GameObject.FindGameObjectsWithTag("bgPicker");
+		foreach (GameObject bgPicker in bgPickers)
 		{
-			GameObject gameObject = array2[i];
-			SpritePickerScript component = gameObject.GetComponent<SpritePickerScript>();
+			SpritePickerScript picker = bgPicker.GetComponent<SpritePickerScript>();
 			// Pickers are started here explicitly so they are initialised before settings is
 			// deactivated on the next line.
-			component.Start();
+			picker.Start();
 		}
 		this.settings.SetActive(false);
 		// Cleared after the first home Start so other code can tell the first load from a return
@@ -314,11 +312,9 @@ public class HomeManager : MonoBehaviour
 		this.leftbuttons.SetActive(false);
 		this.rightButtons.SetActive(false);
 		this.settings.SetActive(true);
-		GameObject[] array = this.settingsButtons;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject settingsButton in this.settingsButtons)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(false);
+			settingsButton.SetActive(false);
 		}
 		this.promoGameObject.SetActive(false);
 	}

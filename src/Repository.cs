@@ -47,13 +47,13 @@ public class Repository : MonoBehaviour
 				this.favorite = (PlayerPrefs.GetInt(this.key_ + "_favorite") == 1);
 				try
 				{
-					string @string = PlayerPrefs.GetString("lasttime" + this.key_);
-					if (@string != string.Empty)
+					string lastTime = PlayerPrefs.GetString("lasttime" + this.key_);
+					if (lastTime != string.Empty)
 					{
 						// The last play time is stored as a Windows file time string; a parse
 						// failure resets it to MinValue, which the Last filter treats as never
 						// played.
-						long fileTime = long.Parse(@string);
+						long fileTime = long.Parse(lastTime);
 						this.lastgame = DateTime.FromFileTime(fileTime);
 					}
 				}
@@ -143,17 +143,13 @@ public class Repository : MonoBehaviour
 			return;
 		}
 		g.sources.Add(filename);
-		foreach (Repository.Deps current in this.alldeps)
+		foreach (Repository.Deps deps in this.alldeps)
 		{
-			if (current.name == filename)
+			if (deps.name == filename)
 			{
-				using (List<string>.Enumerator enumerator2 = current.need.GetEnumerator())
+				foreach (string need in deps.need)
 				{
-					while (enumerator2.MoveNext())
-					{
-						string current2 = enumerator2.Current;
-						this.AddSourceFile(current2, g);
-					}
+					this.AddSourceFile(need, g);
 				}
 			}
 		}
@@ -165,113 +161,108 @@ public class Repository : MonoBehaviour
 	private void Start()
 	{
 		string text = ((TextAsset)Resources.Load("Games/dependencies", typeof(TextAsset))).text;
-		string[] array = text.Split("\n".ToCharArray());
-		string[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		string[] depLines = text.Split("\n".ToCharArray());
+		foreach (string depLine in depLines)
 		{
-			string text2 = array2[i];
-			string[] collection = text2.Split("\t".ToCharArray());
-			List<string> list = new List<string>(collection);
+			string[] cells = depLine.Split("\t".ToCharArray());
+			List<string> names = new List<string>(cells);
 			// Empty cells from repeated tabs are removed before the two-column check.
-			list.RemoveAll((string s) => s.Equals(string.Empty));
-			if (list.Count >= 2)
+			names.RemoveAll((string s) => s.Equals(string.Empty));
+			if (names.Count >= 2)
 			{
 				Repository.Deps deps = new Repository.Deps();
-				deps.name = list[0];
+				deps.name = names[0];
 				deps.need = new List<string>();
-				for (int j = 1; j < list.Count; j++)
+				for (int j = 1; j < names.Count; j++)
 				{
-					deps.need.Add(list[j]);
+					deps.need.Add(names[j]);
 				}
 				this.alldeps.Add(deps);
 			}
 		}
 		text = ((TextAsset)Resources.Load("Games/repos", typeof(TextAsset))).text;
-		string[] array3 = text.Split("\n".ToCharArray());
+		string[] gameLines = text.Split("\n".ToCharArray());
 		Vector3 localPosition = Vector3.zero;
-		string[] array4 = array3;
-		for (int k = 0; k < array4.Length; k++)
+		foreach (string gameLine in gameLines)
 		{
-			string text3 = array4[k];
-			string[] collection2 = text3.Split("\t".ToCharArray());
-			List<string> list2 = new List<string>(collection2);
-			list2.RemoveAll((string s) => s.Equals(string.Empty));
+			string[] gameCells = gameLine.Split("\t".ToCharArray());
+			List<string> fields = new List<string>(gameCells);
+			fields.RemoveAll((string s) => s.Equals(string.Empty));
 			// Lines with fewer than five fields are skipped: indices 0 to 4 are read.
-			if (list2.Count >= 5)
+			if (fields.Count >= 5)
 			{
 				// Lines starting with '#' are comments.
-				if (text3[0] != '#')
+				if (gameLine[0] != '#')
 				{
 					Repository.Game game = new Repository.Game();
-					game.name = list2[0];
-					game.key = list2[1];
-					game.note = int.Parse(list2[2]);
-					game.difficulty = int.Parse(list2[3]);
-					game.categorie = list2[4];
+					game.name = fields[0];
+					game.key = fields[1];
+					game.note = int.Parse(fields[2]);
+					game.difficulty = int.Parse(fields[3]);
+					game.categorie = fields[4];
 					game.sources = new List<string>();
 					this.games.Add(game);
 					// The standard library always comes first in a game's source list.
 					game.sources.Add("Games/Stdlib");
-					for (int l = 5; l < list2.Count; l++)
+					for (int l = 5; l < fields.Count; l++)
 					{
-						this.AddSourceFile(list2[l], game);
+						this.AddSourceFile(fields[l], game);
 					}
-					GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.prefabBTN);
-					gameObject.transform.parent = this.gamesRoot.transform;
-					gameObject.transform.localPosition = localPosition;
+					GameObject button = UnityEngine.Object.Instantiate<GameObject>(this.prefabBTN);
+					button.transform.parent = this.gamesRoot.transform;
+					button.transform.localPosition = localPosition;
 					game.position = localPosition;
-					gameObject.transform.localScale = Vector3.one * 1f;
+					button.transform.localScale = Vector3.one * scale;
 					// Buttons are laid out downward 260 units apart in file order; sorting later
 					// swaps only these stored positions.
-					localPosition += Vector3.down * 260f * 1f;
-					UILabel[] componentsInChildren = gameObject.GetComponentsInChildren<UILabel>();
-					for (int m = 0; m < componentsInChildren.Length; m++)
+					localPosition += Vector3.down * 260f * scale;
+					UILabel[] labels = button.GetComponentsInChildren<UILabel>();
+					foreach (UILabel label in labels)
 					{
-						UILabel uILabel = componentsInChildren[m];
-						if (uILabel.name == "name")
+						if (label.name == "name")
 						{
-							uILabel.text = game.name;
+							label.text = game.name;
 						}
-						if (uILabel.name == "note")
+						if (label.name == "note")
 						{
-							uILabel.text = string.Empty;
+							label.text = string.Empty;
 							// Only plays within the last 30 days are shown, in days, else hours,
 							// else minutes.
 							if (game.lastgame.CompareTo(DateTime.Now.AddDays(-30.0)) == 1)
 							{
-								int num = (int)(DateTime.Now - game.lastgame).TotalDays;
-								int num2 = (int)(DateTime.Now - game.lastgame).TotalHours;
-								int num3 = (int)(DateTime.Now - game.lastgame).TotalMinutes;
-								if (num != 0)
+								int daysAgo = (int)(DateTime.Now - game.lastgame).TotalDays;
+								int hoursAgo = (int)(DateTime.Now - game.lastgame).TotalHours;
+								int minutesAgo = (int)(DateTime.Now - game.lastgame).TotalMinutes;
+								if (daysAgo != 0)
 								{
-									uILabel.text = TextManager.translate["%1$d days ago"].Replace("%1$d", string.Empty + num);
+									label.text = TextManager.translate["%1$d days ago"].Replace("%1$d", string.Empty + daysAgo);
 								}
-								else if (num2 != 0)
+								else if (hoursAgo != 0)
 								{
-									uILabel.text = TextManager.translate["%1$d hours ago"].Replace("%1$d", string.Empty + num2);
+									label.text = TextManager.translate["%1$d hours ago"].Replace("%1$d", string.Empty + hoursAgo);
 								}
 								else
 								{
-									uILabel.text = TextManager.translate["%1$d minutes ago"].Replace("%1$d", string.Empty + num3);
+									label.text = TextManager.translate["%1$d minutes ago"].Replace("%1$d", string.Empty + minutesAgo);
 								}
 							}
-							uILabel.multiLine = true;
+							label.multiLine = true;
 							if (game.nbrgames != 0)
 							{
-								uILabel.text = uILabel.text + "\n" + TextManager.translate["%1$d games done"].Replace("%1$d", string.Empty + game.nbrgames);
+								label.text = label.text + "\n" + TextManager.translate["%1$d games done"].Replace("%1$d", string.Empty + game.nbrgames);
 							}
-							Debug.Log(uILabel.text);
+							Debug.Log(label.text);
 						}
-						if (uILabel.name == "difficulty")
+						if (label.name == "difficulty")
 						{
-							uILabel.text = string.Empty + Repository.difficultyStrings[game.difficulty];
+							label.text = string.Empty + Repository.difficultyStrings[game.difficulty];
 						}
 					}
 					// The button keeps the game's index in the list, so games must never be
 					// reordered or removed from the list.
-					gameObject.GetComponentInChildren<runGame>().index = this.games.Count - 1;
-					gameObject.GetComponentInChildren<runGame>().repos = this;
-					game.gameObject = gameObject;
+					button.GetComponentInChildren<runGame>().index = this.games.Count - 1;
+					button.GetComponentInChildren<runGame>().repos = this;
+					game.gameObject = button;
 				}
 			}
 		}
@@ -303,34 +294,34 @@ public class Repository : MonoBehaviour
 	/// </summary>
 	private void sort(Func<Repository.Game, Repository.Game, int> compare)
 	{
-		bool flag = false;
+		bool swapped = false;
 		do
 		{
-			flag = false;
+			swapped = false;
 			for (int i = 0; i < this.games.Count; i++)
 			{
 				for (int j = 0; j < this.games.Count; j++)
 				{
-					bool flag2 = this.games[i].position.y > this.games[j].position.y;
-					int num = compare(this.games[i], this.games[j]);
+					bool iAbove = this.games[i].position.y > this.games[j].position.y;
+					int order = compare(this.games[i], this.games[j]);
 					// Reverse puts the greatest values at the top, giving descending order.
 					if (this.rev)
 					{
-						num = -num;
+						order = -order;
 					}
 					// Swaps any pair whose vertical order disagrees with the comparison; equal
 					// items are never swapped.
-					if ((num > 0 && flag2) || (num < 0 && !flag2))
+					if ((order > 0 && iAbove) || (order < 0 && !iAbove))
 					{
 						Vector3 position = this.games[i].position;
 						this.games[i].position = this.games[j].position;
 						this.games[j].position = position;
-						flag = true;
+						swapped = true;
 					}
 				}
 			}
 		}
-		while (flag);
+		while (swapped);
 	}
 
 	private void hide(Func<Repository.Game, bool> cond)

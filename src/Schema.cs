@@ -118,23 +118,23 @@ public class Schema : MonoBehaviour {
 			{
 				ht.Add(ds.descr, true);
 				string descr = ds.descr;
-				GameObject goo = new GameObject();
-				goo.layer = LayerMask.NameToLayer("GUI");
-				goo.transform.parent = deckroot.transform;				
-				Barycentre b = goo.AddComponent<Barycentre>();
-				b.dec = new Vector3(10,30,0);
+				GameObject labelGo = new GameObject();
+				labelGo.layer = LayerMask.NameToLayer("GUI");
+				labelGo.transform.parent = deckroot.transform;				
+				Barycentre barycentre = labelGo.AddComponent<Barycentre>();
+				barycentre.dec = new Vector3(10,30,0);
 				foreach (DeckScript ds2 in sb.allDecks)
 				{
 					if (ds2.descr == descr)
 					{
-						b.gameobjects.Add(ds2.schema);
+						barycentre.gameobjects.Add(ds2.schema);
 					}
 				}
 				
-				goo.transform.localScale = 32*Vector3.one;
-				goo.transform.localPosition = Vector3.zero;
-				UILabel lab = goo.AddComponent<UILabel>();
-				TextScale ts = goo.AddComponent<TextScale>();
+				labelGo.transform.localScale = 32*Vector3.one;
+				labelGo.transform.localPosition = Vector3.zero;
+				UILabel lab = labelGo.AddComponent<UILabel>();
+				TextScale ts = labelGo.AddComponent<TextScale>();
 				ts.fstRedim = 0.25f;
 				ts.relativeMargin = 0.1f;
 				// The label sits two depth steps above the last pile, and its frame one step below
@@ -146,19 +146,19 @@ public class Schema : MonoBehaviour {
 				lab.font = uifont;
 				lab.color = Color.black;
 				lab.pivot = UIWidget.Pivot.Center;
-				GameObject goo2 = new GameObject();
-				goo2.layer = LayerMask.NameToLayer("GUI");
-				goo2.transform.parent = deckroot.transform;
-								goo2.transform.localPosition = Vector3.zero;
-				UIAnchor anchor = goo2.AddComponent<UIAnchor>();
+				GameObject frameGo = new GameObject();
+				frameGo.layer = LayerMask.NameToLayer("GUI");
+				frameGo.transform.parent = deckroot.transform;
+								frameGo.transform.localPosition = Vector3.zero;
+				UIAnchor anchor = frameGo.AddComponent<UIAnchor>();
 				anchor.widgetContainer = lab;
-				UIStretch str = goo2.AddComponent<UIStretch>();
+				UIStretch str = frameGo.AddComponent<UIStretch>();
 				// The frame follows the label's size and is 5% larger, so it borders the text.
 				str.relativeSize = new Vector2(1.05f,1.05f);
 				str.widgetContainer = lab;
 				str.style = UIStretch.Style.Both;
 
-				UISprite uis = goo2.AddComponent<UISprite>();
+				UISprite uis = frameGo.AddComponent<UISprite>();
 				uis.atlas = boutonsAtlas;
 				uis.spriteName = cadreSpriteName;
 				uis.type = UISprite.Type.Sliced;
@@ -184,8 +184,8 @@ public class Schema : MonoBehaviour {
 			float h = uis.widgetContainer.transform.localScale.y;
 			float xRatio = (0.8f / nx);
 			float yRatio = (0.8f / ny);
-			float ratio = Mathf.Min(w/80*xRatio, h*yRatio/112);
-			uis.transform.localScale = new Vector3(ratio*80, ratio*112, 1);
+			float ratio = Mathf.Min(w/picsW*xRatio, h*yRatio/picsH);
+			uis.transform.localScale = new Vector3(ratio*picsW, ratio*picsH, 1);
 		}
 	}
 }

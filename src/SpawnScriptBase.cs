@@ -107,17 +107,17 @@ public abstract class SpawnScriptBase : MonoBehaviour
 	/// </summary>
 	public void Ask4Rate ()
 	{
-		int nb = 7;
+		int askEvery = 7;
 
-		string pn = "nb_game_won_ask4rate";
-		int n = PlayerPrefs.GetInt (pn);
+		string wonKey = "nb_game_won_ask4rate";
+		int won = PlayerPrefs.GetInt (wonKey);
 
-		n++;
+		won++;
 
-		PlayerPrefs.SetInt (pn, n);
+		PlayerPrefs.SetInt (wonKey, won);
 		PlayerPrefs.Save ();
 
-		if (n % nb != 0) {
+		if (won % askEvery != 0) {
 			return;
 		}
 
@@ -130,7 +130,7 @@ public abstract class SpawnScriptBase : MonoBehaviour
 		}
 
 		rate.SetActive (true);
-		if (n == nb) {
+		if (won == askEvery) {
 			foreach (GameObject gameObject in ratetodisable) {
 				gameObject.SetActive (false);
 			}
@@ -159,9 +159,9 @@ public abstract class SpawnScriptBase : MonoBehaviour
 	/// </summary>
 	public static string formatTime (float t)
 	{
-		int it = (int)t;
-		int s = it % 60;
-		int m = it / 60;
+		int totalSeconds = (int)t;
+		int s = totalSeconds % 60;
+		int m = totalSeconds / 60;
 		if (s < 10) {
 			return m + ":0" + s;
 		} else {
@@ -281,9 +281,9 @@ public abstract class SpawnScriptBase : MonoBehaviour
 		checkundoredo ();
 	}
 
-	public void OnApplicationPause (bool b)
+	public void OnApplicationPause (bool paused)
 	{
-		if (b) {
+		if (paused) {
 			save ();
 
 			// Opening the back menu during play also stops the clock while the app is away.
@@ -619,22 +619,22 @@ public abstract class SpawnScriptBase : MonoBehaviour
 		soundCardsMove = 0;
 		soundCardsPlace = 0;
 		soundCardsReturn = 0;
-		n = 0;
+		frameCount = 0;
 	}
 
 	int exs;
 	bool indistrib;
-	int n;
+	int frameCount;
 
 	public virtual void Update ()
 	{
-		// resetSounds sets n back to 0, so a sound window closes every 14th frame. While silent,
-		// the counts are dropped every frame.
-		n++;
+		// resetSounds sets frameCount back to 0, so a sound window closes every 14th frame. While
+		// silent, the counts are dropped every frame.
+		frameCount++;
 
 		if (CardScript.silent) {
 			resetSounds ();
-		} else if (n % 15 == 14) {
+		} else if (frameCount % 15 == 14) {
 			applySounds ();
 			resetSounds ();
 		}

@@ -19,15 +19,15 @@ public class StatsLine : MonoBehaviour {
 			}
 			else
 			{
-				int i = 0;
+				int sum = 0;
 				for (int j=0; j<nDays; j++)
 				{
 					if (j + daysFrom < s.days.Length)
 					{
-						i += s.days[j + daysFrom].nVictoire;
+						sum += s.days[j + daysFrom].nVictoire;
 					}
 				}
-				return i;
+				return sum;
 			}
 		}
 	}
@@ -42,15 +42,15 @@ public class StatsLine : MonoBehaviour {
 			}
 			else
 			{
-				int i = 0;
+				int sum = 0;
 				for (int j=0; j<nDays; j++)
 				{
 					if (j + daysFrom < s.days.Length)
 					{
-						i += s.days[j + daysFrom].nPartie;
+						sum += s.days[j + daysFrom].nPartie;
 					}
 				}
-				return i;
+				return sum;
 			}
 		}
 	}

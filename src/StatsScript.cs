@@ -116,8 +116,8 @@ public class StatsScript : MonoBehaviour {
 			days = new Day[30];
 			for (int i=0; i<30; i++)
 			{
-				DateTime D = System.DateTime.Now.AddDays(-i);
-				days[i] = new Day(this.key + "_" + D.DayOfYear + "_" + D.Year);
+				DateTime date = System.DateTime.Now.AddDays(-i);
+				days[i] = new Day(this.key + "_" + date.DayOfYear + "_" + date.Year);
 			}
 			total = new Day(this.key);
 		}
