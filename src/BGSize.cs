@@ -15,16 +15,16 @@ public class BGSize : MonoBehaviour
 
 	private void Update()
 	{
-		float num = 1.665625f;
-		float num2 = 0.60037524f;
+		float aspect = 1.665625f;
+		float inverseAspect = 0.60037524f;
 		// Scale covers the screen at a fixed aspect of about 1.67:1; the larger of screen size and
 		// aspect-derived size wins, so it never letterboxes. 0.6 is the reciprocal of 1.665625.
-		Vector3 vector = new Vector3(Mathf.Max((float)Screen.width, num * (float)Screen.height), Mathf.Max((float)Screen.height, num2 * (float)Screen.width), 1f);
+		Vector3 landscapeScale = new Vector3(Mathf.Max(Screen.width, aspect * Screen.height), Mathf.Max(Screen.height, inverseAspect * Screen.width), 1f);
 		// Same sizes with width and height swapped, used when the background is rotated 90 degrees
 		// for portrait.
-		Vector3 b = new Vector3(Mathf.Max((float)Screen.height, num * (float)Screen.width), Mathf.Max((float)Screen.width, num2 * (float)Screen.height), 1f);
+		Vector3 portraitScale = new Vector3(Mathf.Max(Screen.height, aspect * Screen.width), Mathf.Max(Screen.width, inverseAspect * Screen.height), 1f);
 		// Portrait only when height exceeds width; a square screen counts as landscape.
-		base.transform.localScale = this.thisroot.pixelSizeAdjustment * ((Screen.height <= Screen.width) ? vector : b);
+		base.transform.localScale = this.thisroot.pixelSizeAdjustment * ((Screen.height <= Screen.width) ? landscapeScale : portraitScale);
 		base.transform.localRotation = ((Screen.height <= Screen.width) ? this.qLandscape : this.qPortrait);
 	}
 }

@@ -9,13 +9,13 @@ public class Barycentre : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 a = Vector3.zero;
-		foreach (GameObject current in this.gameobjects)
+		Vector3 sum = Vector3.zero;
+		foreach (GameObject go in this.gameobjects)
 		{
-			a += current.transform.position;
+			sum += go.transform.position;
 		}
 		// An empty list divides by zero and gives a NaN position.
-		base.transform.position = a / (float)this.gameobjects.Count;
+		base.transform.position = sum / this.gameobjects.Count;
 		// The offset is added after the world position is set, so it shifts in parent-local space.
 		base.transform.localPosition += this.dec;
 	}

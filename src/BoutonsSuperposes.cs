@@ -15,7 +15,7 @@ public class BoutonsSuperposes : MonoBehaviour {
 	public UILabel lbl;
 	public UISprite pic;
 	public UIStretch uis;
-	bool exs;
+	bool exShown;
 	bool fstUpdate = true;
 	Vector3 localScaleTarget;
 	int exsize;
@@ -51,12 +51,12 @@ public class BoutonsSuperposes : MonoBehaviour {
 		uis.enabled=false;
 
 
-		bool s = labelAlwaysShown || r.sortkind == thiskindsort;
-		if((s != exs || fstUpdate ))
+		bool shown = labelAlwaysShown || r.sortkind == thiskindsort;
+		if((shown != exShown || fstUpdate ))
 		{
-			exs = s;
-			lbl.enabled=s;
-			localScaleTarget = new Vector3(s ? 4*pic.transform.localScale.x : pic.transform.localScale.x , pic.transform.localScale.y , 1);
+			exShown = shown;
+			lbl.enabled=shown;
+			localScaleTarget = new Vector3(shown ? 4*pic.transform.localScale.x : pic.transform.localScale.x , pic.transform.localScale.y , 1);
 			// Resetting n makes TextScale refit the label over its next ten frames.
 			lbl.GetComponent<TextScale>().n=0;
 		}

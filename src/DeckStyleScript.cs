@@ -14,10 +14,10 @@ public class DeckStyleScript : MonoBehaviour
 
 	private void Start()
 	{
-		GameObject gameObject = GameObject.Find("root");
-		if (gameObject != null)
+		GameObject root = GameObject.Find("root");
+		if (root != null)
 		{
-			this.spawn = gameObject.GetComponent<SpawnScriptBase>();
+			this.spawn = root.GetComponent<SpawnScriptBase>();
 		}
 		// An empty saved value counts as the default back, so only the "carte_dos_01" chooser
 		// selects itself on first run.
@@ -39,10 +39,9 @@ public class DeckStyleScript : MonoBehaviour
 		if (this.spawn != null)
 		{
 			CardScript[] cards = this.spawn.cards.ToArray();
-			for (int i = 0; i < cards.Length; i++)
+			foreach (CardScript card in cards)
 			{
-				CardScript cardScript = cards[i];
-				cardScript.setBack(this.fg.spriteName, this.bg.color);
+				card.setBack(this.fg.spriteName, this.bg.color);
 			}
 		}
 		// The global back, the spawned cards and the static set are each updated, so cards created
@@ -54,11 +53,11 @@ public class DeckStyleScript : MonoBehaviour
 
 	public void Update()
 	{
-		bool flag = CardScript.decoName == this.fg.spriteName;
-		Vector3 vector = new Vector3(80f, 112f);
+		bool selected = CardScript.decoName == this.fg.spriteName;
+		Vector3 size = new Vector3(80f, 112f);
 		// The chosen back is drawn 20% larger, 80x112 becomes 96x134.4.
-		vector = ((!flag) ? vector : (vector * 1.2f));
-		if (flag && this.textureHallo != null)
+		size = ((!selected) ? size : (size * 1.2f));
+		if (selected && this.textureHallo != null)
 		{
 			this.textureHallo.transform.localScale = 240.00002f * Vector3.one;
 			this.textureHallo.transform.position = this.fg.transform.position;
@@ -66,7 +65,7 @@ public class DeckStyleScript : MonoBehaviour
 			// behind the selected card.
 			this.textureHallo.transform.localPosition += new Vector3(this.fg.pivotOffset.x, this.fg.pivotOffset.y) - new Vector3(2f, 4f, 0f);
 		}
-		this.bg.transform.localScale = vector;
-		this.fg.transform.localScale = vector;
+		this.bg.transform.localScale = size;
+		this.fg.transform.localScale = size;
 	}
 }

@@ -40,9 +40,9 @@ public class DragFromTo : MonoBehaviour {
 		float pixelsize = UIRoot.GetPixelSizeAdjustment(gameObject);
 		
 		// Clip width in UI units, screen width less a percent and a fixed right margin.
-		float r = pixelsize*Screen.width*(1-marginRightPercent)-marginRightInt;
+		float clipWidth = pixelsize*Screen.width*(1-marginRightPercent)-marginRightInt;
 		
-		var clipr =  new Vector4(r/2f - pixelsize*Screen.width/2f, pixelsize*(topposition+bottomposition- Screen.height ) / 2f, r, pixelsize*(topposition-bottomposition));
+		var clipr =  new Vector4(clipWidth/2f - pixelsize*Screen.width/2f, pixelsize*(topposition+bottomposition- Screen.height ) / 2f, clipWidth, pixelsize*(topposition-bottomposition));
 		
 		p.clipRange = clipr;
 		

@@ -36,33 +36,33 @@ public class FindBadObjects : MonoBehaviour
 		{
 			this.check(g.transform.GetChild(i).gameObject);
 		}
-		UISprite component = g.GetComponent<UISprite>();
-		UILabel component2 = g.GetComponent<UILabel>();
-		if (component != null)
+		UISprite sprite = g.GetComponent<UISprite>();
+		UILabel label = g.GetComponent<UILabel>();
+		if (sprite != null)
 		{
 			Debug.Log(string.Concat(new object[]
 			{
 				"sprite = ",
-				component.spriteName,
+				sprite.spriteName,
 				" atlas = ",
-				component.atlas
+				sprite.atlas
 			}));
 		}
 		// Only the first matching problem is recorded per object, so each object is listed at most
 		// once.
-		if (component2 != null && component2.font == null)
+		if (label != null && label.font == null)
 		{
 			this.badObjects.Add(g);
 		}
-		else if (component != null && component.atlas == null)
+		else if (sprite != null && sprite.atlas == null)
 		{
 			this.badObjects.Add(g);
 		}
-		else if (component != null && component.spriteName == null)
+		else if (sprite != null && sprite.spriteName == null)
 		{
 			this.badObjects.Add(g);
 		}
-		else if (component != null && component.atlas != null && component.atlas.GetSprite(component.spriteName) == null)
+		else if (sprite != null && sprite.atlas != null && sprite.atlas.GetSprite(sprite.spriteName) == null)
 		{
 			this.badObjects.Add(g);
 		}

@@ -15,14 +15,14 @@ public class NinepatchMinWidth : MonoBehaviour
 	{
 		// Scale factor so the stretched width is at least minW virtual pixels; for minW 800 on a
 		// 400-unit-wide screen the factor is 2.
-		float num = (float)this.minW / ((float)Screen.width * UIRoot.GetPixelSizeAdjustment(base.gameObject));
-		if (num < 1f)
+		float factor = this.minW / (Screen.width * UIRoot.GetPixelSizeAdjustment(base.gameObject));
+		if (factor < 1f)
 		{
-			num = 1f;
+			factor = 1f;
 		}
-		this.uis.relativeSize = Vector2.one * num;
+		this.uis.relativeSize = Vector2.one * factor;
 		// Stretch grows by the factor and the transform shrinks by it, so the on-screen size stays
 		// the same while the nine-patch keeps its minimum width.
-		base.transform.localScale = Vector3.one / num;
+		base.transform.localScale = Vector3.one / factor;
 	}
 }

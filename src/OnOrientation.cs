@@ -12,22 +12,22 @@ public class OnOrientation : MonoBehaviour {
 	public C orientation;
 	void Update () {
 		// A square screen counts as portrait.
-		C nor =  (Screen.width>Screen.height)?C.Landscape:C.Portrait;
+		C current =  (Screen.width>Screen.height)?C.Landscape:C.Portrait;
 
 		var count = transform.childCount;
 
 		// Children are listed first, then toggled, so they all share one active state matching
 		// orientation.
-		var la = new List<GameObject>();
+		var children = new List<GameObject>();
 		
 		for (int i = 0; i < count; i++)
 		{
-			la.Add(transform.GetChild(i).gameObject);
+			children.Add(transform.GetChild(i).gameObject);
 		}
 
-		foreach(GameObject g in la)
+		foreach(GameObject g in children)
 		{
-			g.SetActive(nor==orientation);
+			g.SetActive(current==orientation);
 		}
 	}
 }

@@ -30,8 +30,8 @@ public class OrientationParam : MonoBehaviour {
 			}
 		}else
 		{	
-			var m =  t.GetField(name);
-			m.SetValue(mh, v);
+			var field =  t.GetField(name);
+			field.SetValue(mh, v);
 		}
 	}
 	void affect()

@@ -29,8 +29,8 @@ public class OrientationParamVector2 : MonoBehaviour {
 			}
 		}else
 		{	
-			var m =  t.GetField(name);
-			m.SetValue(mh, v);
+			var field =  t.GetField(name);
+			field.SetValue(mh, v);
 		}
 	}
 	void affect()

@@ -18,17 +18,17 @@ public class PlacementDecoCarre : MonoBehaviour
 		float z = this.haut.transform.position.z;
 		// Offsets use scale as size: negative height moves down one top-bar height, negative width
 		// of the left side adds its size.
-		float num = -this.haut.transform.localScale.y;
-		float x = this.haut.transform.localScale.x;
-		float num2 = -this.gauche.transform.localScale.x;
-		float y = this.droite.transform.localScale.y;
+		float hautDrop = -this.haut.transform.localScale.y;
+		float hautWidth = this.haut.transform.localScale.x;
+		float gaucheDrop = -this.gauche.transform.localScale.x;
+		float droiteWidth = this.droite.transform.localScale.y;
 		this.haut.transform.localPosition = Vector3.zero;
 		// Bottom, left and right all sit at the same height, one top-bar height plus one left
 		// width below the top.
-		this.bas.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + num + num2, z);
-		this.gauche.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + num + num2, z);
+		this.bas.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + hautDrop + gaucheDrop, z);
+		this.gauche.transform.localPosition = new Vector3(this.haut.transform.localPosition.x, this.haut.transform.localPosition.y + hautDrop + gaucheDrop, z);
 		// The right side is aligned so its right edge meets the top bar's right edge.
-		this.droite.transform.localPosition = new Vector3(this.haut.transform.localPosition.x + x - y, this.haut.transform.localPosition.y + num + num2, z);
+		this.droite.transform.localPosition = new Vector3(this.haut.transform.localPosition.x + hautWidth - droiteWidth, this.haut.transform.localPosition.y + hautDrop + gaucheDrop, z);
 	}
 
 	private void Update()

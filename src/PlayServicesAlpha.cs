@@ -7,12 +7,12 @@ public class PlayServicesAlpha : MonoBehaviour
 
 	private void Update()
 	{
-		bool flag = GameServices.isSignedIn();
+		bool signedIn = GameServices.isSignedIn();
 		if (this.ui == null)
 		{
 			this.ui = base.GetComponent<UISprite>();
 		}
 		// The "ON2" sprite is shown while signed in, "ON" otherwise; it is polled every frame.
-		this.ui.spriteName = ((!flag) ? "ICN_GooglePlayGames_ON" : "ICN_GooglePlayGames_ON2");
+		this.ui.spriteName = ((!signedIn) ? "ICN_GooglePlayGames_ON" : "ICN_GooglePlayGames_ON2");
 	}
 }

@@ -19,7 +19,7 @@ public class RemoveMe : MonoBehaviour
 
 	private UICamera thiscam;
 
-	private List<RemoveMe.C> li;
+	private List<RemoveMe.C> savedMasks;
 
 	/// <summary>
 	/// Blocks all NGUI input while this object exists by zeroing every camera's event mask, keeping
@@ -27,24 +27,22 @@ public class RemoveMe : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		this.li = new List<RemoveMe.C>();
-		Camera[] allCameras = Camera.allCameras;
-		for (int i = 0; i < allCameras.Length; i++)
+		this.savedMasks = new List<RemoveMe.C>();
+		foreach (Camera camera in Camera.allCameras)
 		{
-			Camera camera = allCameras[i];
-			UICamera component = camera.GetComponent<UICamera>();
+			UICamera uiCamera = camera.GetComponent<UICamera>();
 			// Assumes every camera has a UICamera component.
-			this.li.Add(new RemoveMe.C(component, (int)component.eventReceiverMask));
-			component.eventReceiverMask = 0;
+			this.savedMasks.Add(new RemoveMe.C(uiCamera, uiCamera.eventReceiverMask));
+			uiCamera.eventReceiverMask = 0;
 		}
 	}
 
 	private void Remove()
 	{
-		foreach (RemoveMe.C current in this.li)
+		foreach (RemoveMe.C saved in this.savedMasks)
 		{
 			// Restores the saved masks before destroying the object, re-enabling input.
-			current.cam.eventReceiverMask = (LayerMask)current.eventMask;
+			saved.cam.eventReceiverMask = saved.eventMask;
 		}
 		UnityEngine.Object.Destroy(this.gameObject);
 	}

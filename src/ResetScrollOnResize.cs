@@ -18,10 +18,10 @@ public class ResetScrollOnResize : MonoBehaviour {
 			
 		if (i!=0) {
 			i--;
-			SpringPanel g = GetComponent<SpringPanel> () as SpringPanel;
-			if (g != null) {
-				g.target = Vector3.zero;
-				g.enabled = true;
+			SpringPanel spring = GetComponent<SpringPanel> ();
+			if (spring != null) {
+				spring.target = Vector3.zero;
+				spring.enabled = true;
 			}
 		}
 	}

@@ -14,12 +14,12 @@ public class ShrintToFitBoxCollider : MonoBehaviour {
 	void Update () {
 	
 		// Opposite corners of the box in world space, from center minus and plus half its size.
-		Vector3 toppoint = bc.transform.TransformPoint(bc.center - bc.size/2f);
-		Vector3 bottompoint = bc.transform.TransformPoint(bc.center + bc.size/2f);
+		Vector3 minCorner = bc.transform.TransformPoint(bc.center - bc.size/2f);
+		Vector3 maxCorner = bc.transform.TransformPoint(bc.center + bc.size/2f);
 		
-		// Names are swapped so the difference below comes out positive in screen space.
-		Vector2 toppointinpix = camera.GetComponent<Camera>().WorldToScreenPoint(bottompoint);
-		Vector2 bottompointinpix = camera.GetComponent<Camera>().WorldToScreenPoint(toppoint);
+		// The max corner is the top one on screen, so the difference below comes out positive.
+		Vector2 toppointinpix = camera.GetComponent<Camera>().WorldToScreenPoint(maxCorner);
+		Vector2 bottompointinpix = camera.GetComponent<Camera>().WorldToScreenPoint(minCorner);
 		
 		// Pixel span times pixel adjustment gives the label's line width and height in UI units.
 		GetComponent<UILabel>().lineWidth = (int)((toppointinpix-bottompointinpix).x *  UIRoot.GetPixelSizeAdjustment(gameObject) ) ;

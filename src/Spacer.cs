@@ -37,8 +37,8 @@ public class Spacer : MonoBehaviour
 		}
 		// The screen size is converted from pixels to UI units before the gap is computed.
 		screenwidth *= UIRoot.pixelSizeAdjustment;
-		float x = (screenwidth - sumWidth) / (1+ cpt);
-		float curx = x;
+		float gap = (screenwidth - sumWidth) / (1+ cpt);
+		float curx = gap;
 		
 		foreach (UIWidget w in gameObjects)
 		{
@@ -47,7 +47,7 @@ public class Spacer : MonoBehaviour
 			// With refCenter, positions are measured from the middle of the screen instead of its
 			// edge.
 			setX (w, curx + width/2 - (refCenter ? screenwidth/2 : 0));
-			curx += width + x;
+			curx += width + gap;
 		}
 	}
 	

@@ -1,15 +1,15 @@
 using UnityEngine;
 
 public class autodisableCollider : MonoBehaviour {
-	BoxCollider b;
+	BoxCollider boxCollider;
 	// Use this for initialization
 	void Start () {
-		b = GetComponent<BoxCollider>();
+		boxCollider = GetComponent<BoxCollider>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Switched off every frame, so enabling it elsewhere lasts at most until this runs.
-		b.enabled=false;
+		boxCollider.enabled=false;
 	}
 }

@@ -60,10 +60,10 @@ public class cardsSize : MonoBehaviour {
 		if (thisUIROOT == null) {
 			thisUIROOT = NGUITools.GetRoot (gameObject).GetComponent<UIRoot> ();
 		}
-		float f = globalScale*Mathf.Min (w * percentW, h * percentH)*thisUIROOT.pixelSizeAdjustment;
-		if (f != exMaxScale || n < 4) {
-			transform.localScale = new Vector3 (f, f * picsH / (float)picsW, 1);
-			exMaxScale = f;
+		float scale = globalScale*Mathf.Min (w * percentW, h * percentH)*thisUIROOT.pixelSizeAdjustment;
+		if (scale != exMaxScale || n < 4) {
+			transform.localScale = new Vector3 (scale, scale * picsH / picsW, 1);
+			exMaxScale = scale;
 		}
 	}
 }

@@ -41,9 +41,9 @@ public class pannelHack : MonoBehaviour {
 		
 		// Alpha stays 0 for the first quarter of timeAnim, then rises linearly; with 0.5 s it goes
 		// from 0.125 s to 0.5 s.
-		float b = (Time.time - ts )/timeAnim;
-		b-=0.25f;
-		b/=0.75f;
-		uipanel.alpha = b<0?0:b>1?1:b;
+		float progress = (Time.time - ts )/timeAnim;
+		progress-=0.25f;
+		progress/=0.75f;
+		uipanel.alpha = progress<0?0:progress>1?1:progress;
 	}
 }

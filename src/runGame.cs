@@ -36,15 +36,15 @@ public class runGame : MonoBehaviour {
 	}
 
 	private float rot;
-	private float d;
+	private float spinSpeed;
 
 	// Update is called once per frame
 	void Update () {
 		if (isFavorite) {
 			// The star spins at 180 degrees a second, slowing by 1% each frame. Unmarking resets
 			// the speed for the next time.
-			rot += Time.deltaTime * 180 * d;
-			d *= 0.99f;
+			rot += Time.deltaTime * 180 * spinSpeed;
+			spinSpeed *= 0.99f;
 			favoriteSprite.transform.localRotation = Quaternion.Euler (0, 0, rot);
 			if (favoriteSprite.spriteName != spriteFav) {
 				favoriteSprite.spriteName = spriteFav;
@@ -53,7 +53,7 @@ public class runGame : MonoBehaviour {
 			if (favoriteSprite.spriteName != spriteNFav) {
 				favoriteSprite.spriteName = spriteNFav;
 			}
-			d = 1;
+			spinSpeed = 1;
 		}
 		
 		if (repos == null) {
